@@ -1,0 +1,9 @@
+using LansaNo.App;
+using LansaNo.Utility;
+
+namespace LansaNo.App.Action
+{
+    public class WeaponTest : ActionBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using LansaNo.App.Action;
+
+namespace LansaNo.Develop
+{
+    public class ShowOutSafeArea : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace LansaNo.App.Action
+{
+	//===========================
+	// ActionDefine
+	//===========================
+	public class ActionDefine
+	{
+	}
+}
