@@ -37,7 +37,7 @@ namespace LansaNo.Touch
         /// <summary>
         /// オブジェクトをタッチした瞬間
         /// </summary>
-        public IObservable<Vector3> OnTouchDown()
+        public System.IObservable<Vector3> OnTouchDown()
         {
             return _StreamTouchDown;
         }
@@ -45,7 +45,7 @@ namespace LansaNo.Touch
         /// <summary>
         /// オブジェクトをタッチし離した瞬間
         /// </summary>
-        public IObservable<Vector3> OnTouchUp()
+        public System.IObservable<Vector3> OnTouchUp()
         {
             return _StreamTouchUp;
         }

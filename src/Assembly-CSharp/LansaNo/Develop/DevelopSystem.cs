@@ -115,7 +115,7 @@ namespace LansaNo.Develop
             };
         }
         
-        public IObservable<int> GetEventChangeValue(ContentId id)
+        public System.IObservable<int> GetEventChangeValue(ContentId id)
         {
             return _DebugSetting[(int) id].StreamChangeValue;
         }

@@ -27,7 +27,7 @@ public class SampleUI : LansaNo.Utility.ActionBase, IObservableScore {
 		});
 	}
 
-	public IObservable<int> GetSubject() {
+	public System.IObservable<int> GetSubject() {
 		return _SubjectScore;
 	}
 

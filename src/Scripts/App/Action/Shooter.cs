@@ -191,7 +191,7 @@ namespace LansaNo.App.Action
 			_ShellScore = param.Score;
 		}
 
-		public UniRx.IObservable<Unit> OnShot()
+		public System.IObservable<Unit> OnShot()
 		{
 			return _StreamShot ?? (_StreamShot = new UniRx.Subject<Unit>());
 		}

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.Rendering;
-using LansaNo.Technical;
 using UniRx;
 using LansaNo.Core;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using LansaNo.Core;
 using LansaNo.Core.UI;
-using LansaNo.Sound;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UniRx;

@@ -1,4 +1,3 @@
-using LansaNo.Technical;
 using UniRx;
 using UnityEngine;
 using System;

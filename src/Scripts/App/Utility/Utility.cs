@@ -115,6 +115,9 @@ public static class Utility
 	{
 	}
 
+	/// <summary>国コードを返すサーバーのアドレス.</summary>
+	public static string IpApiUrl = "http://ip-api.com/json";
+
 	/// <summary>
 	/// ユーザーのいる国のコードを取得する.
 	/// </summary>
@@ -124,7 +127,7 @@ public static class Utility
 		IpInfo info = new IpInfo();
 		try
 		{
-			string jsonstring = new System.Net.WebClient().DownloadString("http://ip-api.com/json");
+			string jsonstring = new System.Net.WebClient().DownloadString(IpApiUrl);
 			info = JsonUtility.FromJson<IpInfo>(jsonstring);
 		}
 		catch (Exception)

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using LansaNo.Ad;
 using LansaNo.Core.UI;
-using LansaNo.Sound;
 using LansaNo.App;
 using LansaNo.Utility;
 

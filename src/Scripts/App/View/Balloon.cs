@@ -5,7 +5,6 @@ namespace LansaNo.App.View
 {
 using LansaNo.Core;
 using LansaNo.Core.UI;
-using LansaNo.Sound;
 /// <summary>
 /// 吹き出しクラス.
 /// </summary>

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 namespace LansaNo.App.View
 {
 using LansaNo.Core;
-using LansaNo.Sound;
 using UniRx;
 /// <summary>
 /// ボススライダー管理クラス.

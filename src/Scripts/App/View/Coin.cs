@@ -3,7 +3,6 @@ using UnityEngine;
 namespace LansaNo.App.View
 {
 using LansaNo.Core;
-using LansaNo.Sound;
 using UniRx;
 /// <summary>
 /// 所持コインを表示するクラス.

@@ -6,9 +6,7 @@ namespace LansaNo.App.View
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using LansaNo.Ad;
-using LansaNo.Sound;
 using LansaNo.Core.UI;
-using LansaNo.App.UI;
 using LansaNo.App;
 using LansaNo.Core;
 /// <summary>

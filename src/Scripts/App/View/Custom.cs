@@ -6,14 +6,8 @@ namespace LansaNo.App.View
 using UnityEngine.EventSystems;
 using LansaNo.Core.UI;
 using LansaNo.Core;
-using LansaNo.Core.Action;
-using LansaNo.Core.Grid;
 using LansaNo.Utility;
-using LansaNo.Sound;
 using LansaNo.App;
-using LansaNo.Data.Json;
-using LansaNo.Data.Json.Save;
-using LansaNo.App.UI;
 using UniRx;
 /// <summary>
 /// カスタム
@@ -50,7 +44,7 @@ public class Custom : UIBase, IPreview
 		_StreamActivated.OnNext(false);
 	}
 	
-	public IObservable<bool> OnActivated()
+	public System.IObservable<bool> OnActivated()
 	{
 		return _StreamActivated;
 	}

@@ -3,7 +3,6 @@ using UnityEngine;
 namespace LansaNo.App.View
 {
 using LansaNo.Core;
-using LansaNo.Sound;
 using UniRx;
 /// <summary>
 /// ダメージ時の揺れ演出クラス.

@@ -2,7 +2,6 @@ using UnityEngine;
 using LansaNo.Core;
 using LansaNo.Utility;
 using LansaNo.App.Action;
-using LansaNo.App.Sound;
 using LansaNo.App;
 using UniRx.Triggers;
 using UniRx;

@@ -3,7 +3,7 @@ using LansaNo.Utility;
 
 namespace LansaNo.App.Action
 {
-    public class WeaponTest : ActionBase
+    public class WeaponTest : LansaNo.Utility.ActionBase
     {
     }
 }

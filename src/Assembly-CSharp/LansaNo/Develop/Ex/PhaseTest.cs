@@ -5,7 +5,7 @@ using LansaNo.Utility;
 
 namespace LansaNo.Develop
 {
-    public class PhaseTest : ActionBase
+    public class PhaseTest : LansaNo.Utility.ActionBase
     {
     }
 }

@@ -5,7 +5,7 @@ using DG.Tweening;
 using UniRx;
 using LansaNo.Core;
 using LansaNo.Utility;
-using LansaNo.App.View.PhaseGauge;
+using LansaNo.App.View;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using LansaNo.App.Scenario;

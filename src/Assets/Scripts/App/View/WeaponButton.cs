@@ -16,7 +16,7 @@ namespace LansaNo.App.View
 		{
 			var btn = gameObject.GetButton();
 			var isAct = false;
-			var init = new Action(() =>
+			var init = new System.Action(() =>
 				{
 					btn.interactable = false;
 					isAct = false;

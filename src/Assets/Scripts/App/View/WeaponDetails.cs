@@ -59,7 +59,7 @@ namespace LansaNo.App.View
 			public Transform Parent { get; set; }
 		}
 		
-		public UniRx.IObservable<WeaponParameter> StreamWeapon { get { return _StreamWeapon; } }
+		public System.IObservable<WeaponParameter> StreamWeapon { get { return _StreamWeapon; } }
 		
 		private void Start()
 		{

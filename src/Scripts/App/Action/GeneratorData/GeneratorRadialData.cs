@@ -25,7 +25,7 @@ namespace LansaNo.App.Action
 
 		public GeneratorRadialData Clone() { return (GeneratorRadialData)MemberwiseClone(); }
 
-		public void Shot(ActionBase action, UnityAction<Vector2, RadialData> shot)
+		public void Shot(LansaNo.Utility.ActionBase action, UnityAction<Vector2, RadialData> shot)
 		{
 			//-------------------------------
 			// 全radialを撃つ

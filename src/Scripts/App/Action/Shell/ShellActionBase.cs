@@ -6,7 +6,7 @@ namespace LansaNo.App.Action.Shell
 	/// <summary>
 	/// ShellのActionBase
 	/// </summary>
-	public class ShellActionBase : ActionBase, IActionShell, IDeliveryShellParameter
+	public class ShellActionBase : LansaNo.Utility.ActionBase, IActionShell, IDeliveryShellParameter
 	{
 		protected ShellParameter _ShellParam;
 

@@ -13,7 +13,7 @@ namespace LansaNo.App
     /// 敵共通制御
     /// シェル
     /// </summary>
-    public class Enemy0110 : ActionBase, IActionEnemy, IDeliveryDamage
+    public class Enemy0110 : LansaNo.Utility.ActionBase, IActionEnemy, IDeliveryDamage
     {
         /// <summary>体力倍率</summary>
         [SerializeField] private float _VitalityRate = 1.0f;

@@ -8,7 +8,7 @@ namespace LansaNo.App.Enemy
     /// <summary>
     /// 敵・ミサイル発射台のリフターが左右に揺れるだけの敵
     /// </summary>
-    public class Enemy0130 : ActionBase, IActionEnemy
+    public class Enemy0130 : LansaNo.Utility.ActionBase, IActionEnemy
     {
         [SerializeField] private float _Delay;
         [SerializeField] private float _RotationAngleSec;

@@ -8,7 +8,7 @@ namespace LansaNo.App.Enemy
     /// <summary>
     /// 敵・ミサイル発射台が体力半分で格納される敵
     /// </summary>
-    public class Enemy1020 : ActionBase, IActionEnemy
+    public class Enemy1020 : LansaNo.Utility.ActionBase, IActionEnemy
     {
         [SerializeField] private Vector3 _Offset = Vector3.zero;
         /// <summary>移動速度</summary>

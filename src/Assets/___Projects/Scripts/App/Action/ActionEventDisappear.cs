@@ -41,7 +41,7 @@ namespace LansaNo.App.Action
 			{
 				_UniqueId = LeanTween.value( sprites[0].color.a, 0.0f, _Sec )
 				.setOnUpdate(
-					(Action<float>)((float a) => 
+					(System.Action<float>)((float a) => 
 					{ 
 						sprites.ForEach( (SpriteRenderer sprite) => { sprite.SetColorA( a ); } );
 					} )

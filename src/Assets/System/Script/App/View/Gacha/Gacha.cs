@@ -262,7 +262,7 @@ namespace LansaNo.App.View
 
         UnityEngine.Events.UnityAction _Update = Utility.Utility.Nothing;
         private readonly Subject<bool> _StreamActivated = new Subject<bool>();
-        public IObservable<bool> OnActivated()
+        public System.IObservable<bool> OnActivated()
         {
             return _StreamActivated;
         }

@@ -1,8 +1,8 @@
+using System;
 using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
-using LansaNo.App.View.Header;
-using LansaNo.App.Window;
+using static LansaNo.App.View.Header;
 using LansaNo.Core;
 using LansaNo.Core.UI;
 

@@ -1,0 +1,9 @@
+namespace LansaNo.App
+{
+	/// <summary>
+	/// プレイヤーのデータ
+	/// </summary>
+	public class DataPlayer : DataBase
+	{
+	}
+}

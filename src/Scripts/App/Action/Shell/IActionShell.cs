@@ -1,0 +1,11 @@
+namespace LansaNo.App
+{
+	/// <summary>
+	/// 弾のアクション
+	/// </summary>
+	public interface IActionShell
+	{
+		void StartShell();
+		void FinishShell();
+	}
+}

@@ -1,0 +1,72 @@
+// Stand-in for Unity's UnityEngine.Vector2 / Vector3 (engine not available here): float vectors with Unity's operators and conversions.
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Vector2 : IEquatable<Vector2>
+	{
+		public float x, y;
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+		public static Vector2 zero => new Vector2(0f, 0f);
+		public static Vector2 one => new Vector2(1f, 1f);
+		public static Vector2 up => new Vector2(0f, 1f);
+		public static Vector2 down => new Vector2(0f, -1f);
+		public static Vector2 left => new Vector2(-1f, 0f);
+		public static Vector2 right => new Vector2(1f, 0f);
+		public float sqrMagnitude => x * x + y * y;
+		public float magnitude => MathF.Sqrt(sqrMagnitude);
+		public Vector2 normalized { get { var v = this; v.Normalize(); return v; } }
+		public void Normalize() { var m = magnitude; this = m > 1e-5f ? this / m : zero; }
+		public void Set(float x, float y) { this.x = x; this.y = y; }
+		public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
+		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
+		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
+		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
+		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
+		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
+		public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
+		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
+		public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
+		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
+		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
+		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
+		public bool Equals(Vector2 o) => x == o.x && y == o.y;
+		public override bool Equals(object o) => o is Vector2 v && Equals(v);
+		public override int GetHashCode() => HashCode.Combine(x, y);
+		public override string ToString() => $"({x:F1}, {y:F1})";
+	}
+
+	[Serializable]
+	public struct Vector3 : IEquatable<Vector3>
+	{
+		public float x, y, z;
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
+		public static Vector3 zero => new Vector3(0f, 0f, 0f);
+		public static Vector3 one => new Vector3(1f, 1f, 1f);
+		public static Vector3 up => new Vector3(0f, 1f, 0f);
+		public static Vector3 forward => new Vector3(0f, 0f, 1f);
+		public float sqrMagnitude => x * x + y * y + z * z;
+		public float magnitude => MathF.Sqrt(sqrMagnitude);
+		public Vector3 normalized { get { var v = this; v.Normalize(); return v; } }
+		public void Normalize() { var m = magnitude; this = m > 1e-5f ? this / m : zero; }
+		public void Set(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
+		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+		public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
+		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
+		public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
+		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
+		public bool Equals(Vector3 o) => x == o.x && y == o.y && z == o.z;
+		public override bool Equals(object o) => o is Vector3 v && Equals(v);
+		public override int GetHashCode() => HashCode.Combine(x, y, z);
+		public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
+	}
+}
