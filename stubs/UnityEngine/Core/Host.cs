@@ -58,6 +58,7 @@ namespace UnityEngine
 				_SceneLoads.RemoveAt(0);
 				LoadScene(load.Name, load.Mode);
 			}
+			foreach (var d in Doomed.Where(d => d.Due < Time.time).ToList()) { Doomed.Remove(d); Kill(d.Target); }
 			for (int pass = 0; pass < 8; pass++)
 			{
 				var starting = Behaviours.Where(m => m._On && !m._Started).ToList();

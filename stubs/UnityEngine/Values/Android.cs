@@ -27,7 +27,7 @@ namespace UnityEngine
 			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(field) : default;
 		}
 
-		public void CallStatic(string method, params object[] args) => Debug.Log($"[Android] {_Name}.{method}");
+		public void CallStatic(string method, params object[] args) => Debug.Log($"[Android] {_Name}.{method}({string.Join(", ", args)})");
 
 		public void Dispose() { }
 	}

@@ -104,7 +104,6 @@ namespace LansaNo.App
             }
 
             streamEvent
-                .Where(_ => TutorialManager.IsTutorial)
                 .Where(x => x == GameEvent.TutorialFinished)
                 .Subscribe(_ =>
                 {
