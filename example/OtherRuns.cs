@@ -57,14 +57,6 @@ public static class OtherRuns
 		return c;
 	}
 
-	/// <summary>The screen position (pixels) of a world position.</summary>
-	public static Vector3 ToScreen(Vector3 world)
-	{
-		var cam = Camera.main;
-		var v = world - cam.transform.position;
-		return new Vector3((v.x / (2f * cam.orthographicSize * cam.aspect) + 0.5f) * UnityEngine.Screen.width, (v.y / (2f * cam.orthographicSize) + 0.5f) * UnityEngine.Screen.height, 0f);
-	}
-
 	/// <summary>Mouse pressed at from (screen pixels), moved to `to` over the frames, released there.</summary>
 	public static void Stroke(Vector3 from, Vector3 to, int frames)
 	{

@@ -120,18 +120,7 @@ public static class SamplesScene
 	}
 
 	/// <summary>A mouse press at a world position, moved to another over the given frames, then released.</summary>
-	public static void Stroke(Vector3 from, Vector3 to, int frames)
-	{
-		Mouse(from, true);
-		Host.Frame();
-		for (int i = 1; i <= frames; i++)
-		{
-			Mouse(from + (to - from) * ((float)i / frames), true);
-			Host.Frame();
-		}
-		Mouse(to, false);
-		Host.Frame();
-	}
+	public static void Stroke(Vector3 from, Vector3 to, int frames) => OtherRuns.Stroke(ToScreen(from), ToScreen(to), frames);
 
 	public static void Run()
 	{

@@ -95,7 +95,7 @@ namespace Tests
 			drag.OnDragStart().Subscribe(p => seen.Add($"start {p.x:0.0} {p.y:0.0}"));
 			drag.OnDrag().Subscribe(p => seen.Add($"drag {p.x:0.0} {p.y:0.0}"));
 			drag.OnDragEnd().Subscribe(p => seen.Add($"end {p.x:0.0} {p.y:0.0}"));
-			OtherRuns.Stroke(OtherRuns.ToScreen(Vector3.zero), OtherRuns.ToScreen(new Vector3(2f, 1f, 0f)), 2);
+			OtherRuns.Stroke(MainScene.ToScreen(Vector3.zero), MainScene.ToScreen(new Vector3(2f, 1f, 0f)), 2);
 			Assert.Equal(new[] { "start 0.0 0.0", "drag 0.0 0.0", "drag 1.0 0.5", "drag 2.0 1.0", "end 2.0 1.0" }, seen);
 		}
 
@@ -163,6 +163,20 @@ namespace Tests
 			Host.Reset();
 			AppLanguage.Language = SystemLanguage.English;
 			Assert.Equal(new[] { "TAP TO START", "SCORE" }, OtherRuns.TextScene().Take(2).Select(t => t.text));
+		}
+
+		[Fact]
+		public void DevelopSystemSwitchesItselfOffAndItsSettingsStillAnswer()
+		{
+			var dev = new GameObject("DevelopSystem").AddComponent<LansaNo.Develop.DevelopSystem>();
+			Host.Frame();
+			Assert.True(dev == null);
+			var got = new List<int>();
+			using (dev.GetEventChangeValue(LansaNo.Develop.DevelopSystem.ContentId.StageChange).Subscribe(got.Add))
+				dev.SetValue(LansaNo.Develop.DevelopSystem.ContentId.StageChange, 3, true);
+			Assert.Equal(new[] { 3 }, got);
+			Assert.True(dev.IsOn(LansaNo.Develop.DevelopSystem.ContentId.StageChange));
+			dev.SetValue(LansaNo.Develop.DevelopSystem.ContentId.StageChange, 0);
 		}
 	}
 }
