@@ -44,5 +44,16 @@ namespace Tests
 			Assert.Equal("0", save.Game.Coin.ToString());
 			Assert.Equal(1UL, save.GetWeaponData(98).Lv);
 		}
+
+		[Fact]
+		public void FirstStartCopiesTheSystemFileFromTheInternalStorage()
+		{
+			Host.Reset();
+			Host.PersistentDataPath = Directory.CreateTempSubdirectory().FullName;
+			var inside = Directory.CreateDirectory(Path.Combine(Host.PersistentDataPath, "internal")).FullName;
+			File.WriteAllBytes(Path.Combine(inside, "system.bin"), new byte[] { 1, 2, 3 });
+			Start();
+			Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(Host.PersistentDataPath, "system.bin")));
+		}
 	}
 }
