@@ -56,11 +56,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null) routine.Done = true;
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (var c in Host.Routines) if (ReferenceEquals(c.Owner, this)) c.Done = true;

@@ -107,14 +107,6 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		internal static readonly Dictionary<long, (Collider2D A, Collider2D B)> Contacts = new Dictionary<long, (Collider2D, Collider2D)>();
-		static readonly HashSet<int> _Ignored = new HashSet<int>();
-
-		/// <summary>The layer collision matrix of the project settings (all layers collide unless told here).</summary>
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-		{
-			foreach (var key in new[] { layer1 * 32 + layer2, layer2 * 32 + layer1 })
-				if (ignore) _Ignored.Add(key); else _Ignored.Remove(key);
-		}
 
 		/// <summary>The collider under the origin point (the nearest to the camera); the direction is not followed.
 		/// Like Unity's default mask it skips the "Ignore Raycast" layer (2).</summary>
@@ -136,8 +128,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < live.Count; j++)
 				{
 					var (a, b) = (live[i], live[j]);
-					if (!(a.C.isTrigger || b.C.isTrigger) || ReferenceEquals(a.Body, b.Body)
-						|| _Ignored.Contains(a.C.gameObject.layer * 32 + b.C.gameObject.layer) || !Overlap(a.S, b.S)) continue;
+					if (!(a.C.isTrigger || b.C.isTrigger) || ReferenceEquals(a.Body, b.Body) || !Overlap(a.S, b.S)) continue;
 					if (a.C.GetInstanceID() > b.C.GetInstanceID()) (a, b) = (b, a);
 					now[((long)a.C.GetInstanceID() << 32) | (uint)b.C.GetInstanceID()] = (a.C, b.C);
 				}

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone => true;
 	}
 }
 
