@@ -43,10 +43,7 @@ public static class OtherRuns
 		T c = null;
 		Host.Load(() =>
 		{
-			var cam = Node("Main Camera");
-			cam.tag = "MainCamera";
-			cam.transform.position = new Vector3(0f, 0f, -10f);
-			cam.AddComponent<Camera>();
+			CameraNode();
 			Node("EventSystem").AddComponent<EventSystem>();
 			var go = Art(Node(typeof(T).Name));
 			go.transform.position = pos;
@@ -284,10 +281,7 @@ public static class OtherRuns
 		Material mat = new Material();
 		Host.Load(() =>
 		{
-			var cam = Node("Main Camera");
-			cam.tag = "MainCamera";
-			cam.transform.position = new Vector3(0f, 0f, -10f);
-			cam.AddComponent<Camera>();
+			CameraNode();
 			text = Ui<Text>("Text", Ui<Canvas>("Canvas", null).gameObject);
 			text.text = "SCORE";
 			text.fontSize = 60;

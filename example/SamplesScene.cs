@@ -30,10 +30,7 @@ public static class SamplesScene
 		var h = new Handles();
 		Host.Load(() =>
 		{
-			var cam = Node("Main Camera");
-			cam.tag = "MainCamera";
-			cam.transform.position = new Vector3(0f, 0f, -10f);
-			cam.AddComponent<Camera>();
+			CameraNode();
 			Node("EventSystem").AddComponent<EventSystem>();
 			Node("SaveManager").AddComponent<SaveManager>();
 			Node("FadeManager").AddComponent<FadeManager>();
