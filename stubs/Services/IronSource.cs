@@ -4,14 +4,7 @@ using UnityEngine;
 
 public enum IronSourceBannerPosition { TOP, BOTTOM }
 
-public class IronSourceBannerSize
-{
-	public static readonly IronSourceBannerSize BANNER = new IronSourceBannerSize("BANNER");
-	public static readonly IronSourceBannerSize RECTANGLE = new IronSourceBannerSize("RECTANGLE");
-	readonly string _Name;
-	IronSourceBannerSize(string name) { _Name = name; }
-	public override string ToString() => _Name;
-}
+public enum IronSourceBannerSize { BANNER, RECTANGLE }
 
 /// The rewarded placement handed to the rewarded event.
 public class IronSourcePlacement { }

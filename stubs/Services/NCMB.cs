@@ -59,14 +59,13 @@ namespace NCMB
 		readonly string _ClassName;
 		readonly List<Func<Dictionary<string, object>, bool>> _Where = new List<Func<Dictionary<string, object>, bool>>();
 		string _OrderKey;
-		bool _Descending;
 
 		/// The server's default page size.
 		public int Limit { get; set; } = 100;
 
 		public NCMBQuery(string className) { _ClassName = className; }
 
-		public void OrderByDescending(string key) { _OrderKey = key; _Descending = true; }
+		public void OrderByDescending(string key) => _OrderKey = key;
 		public void WhereEqualTo(string key, object value) => _Where.Add(f => Compare(Get(f, key), value) == 0);
 		public void WhereGreaterThan(string key, object value) => _Where.Add(f => Compare(Get(f, key), value) > 0);
 
@@ -76,7 +75,7 @@ namespace NCMB
 		{
 			var found = Matches();
 			if (_OrderKey != null)
-				found = _Descending ? found.OrderByDescending(kv => Get(kv.Value, _OrderKey), Comparer<object>.Create(Compare)) : found.OrderBy(kv => Get(kv.Value, _OrderKey), Comparer<object>.Create(Compare));
+				found = found.OrderByDescending(kv => Get(kv.Value, _OrderKey), Comparer<object>.Create(Compare));
 			var list = found.Take(Limit).Select(kv => (T)new NCMBObject(_ClassName, kv.Key, new Dictionary<string, object>(kv.Value))).ToList();
 			Debug.Log("[NCMB] find " + _ClassName + ": " + list.Count);
 			callback(list, null);
