@@ -88,7 +88,6 @@ public static class MenuRuns
 		.First(b => b.gameObject.FindEx("TextName").GetText().text.Replace("\n", " ") == WeaponManager.GetWeaponData(no, 1).Weapon.WeaponName);
 
 	static void Say(string s) => Console.WriteLine($"[{Time.time:0.00}s] {s}");
-	static void Step(string what, bool done) => Say($"-- {what}{(done ? "" : " (not reached)")}");
 	static string Weapons() => string.Join(", ", Save.WeaponList.Select(w => $"{w.No} Lv{w.Lv}"));
 	static string Header() => $"header \"{M.Header.FindObject("TextName").GetText().text}\" shown {M.Header.GetComponent<LansaNo.App.View.Header>().IsShow}";
 	static string Slots() => string.Join(" | ", M.Slots.Select(s => Texts(s) + $" cost alpha {s.gameObject.FindEx("TextCost").GetText().color.a:0.00}"));

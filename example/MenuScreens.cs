@@ -226,6 +226,7 @@ public static partial class MainScene
 	{
 		var go = Ui<CanvasGroup>("EquipmentSlot" + i, parent).gameObject;
 		go.AddComponent<Image>();
+		go.AddComponent<Button>();    // a button in the game's layout (the tutorial frames it by the button's image)
 		go.AddComponent<ObservableLongPointerInterval>();
 		var slot = go.AddComponent<EquipmentSlot>();
 		Set(slot, "_Slot", i);

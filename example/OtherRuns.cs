@@ -33,7 +33,6 @@ public class ShareScreen : ShareBase
 
 public static class OtherRuns
 {
-	static void Say(string what) => Console.WriteLine($"[{Time.time:0.00}s] -- {what}");
 
 	static string P(Vector3 v) => $"({v.x:0.00}, {v.y:0.00})";
 
@@ -87,17 +86,17 @@ public static class OtherRuns
 	public static void TouchRun()
 	{
 		Host.Reset();
-		Say("Drag2D on a sprite at (0, 0): pressed on it, dragged to (2, 1) in 5 frames");
+		Step("Drag2D on a sprite at (0, 0): pressed on it, dragged to (2, 1) in 5 frames");
 		var drag = ObjectScene<Drag2D>(Vector3.zero);
 		drag.OnDragStart().Subscribe(p => Console.WriteLine($"   drag start {P(p)}"));
 		drag.OnDrag().Subscribe(p => Console.WriteLine($"   drag {P(p)}"));
 		drag.OnDragEnd().Subscribe(p => Console.WriteLine($"   drag end {P(p)}"));
 		Stroke(ToScreen(Vector3.zero), ToScreen(new Vector3(2f, 1f, 0f)), 5);
-		Say("pressed beside it (3, 3): nothing");
+		Step("pressed beside it (3, 3): nothing");
 		Stroke(ToScreen(new Vector3(3f, 3f, 0f)), ToScreen(new Vector3(4f, 3f, 0f)), 3);
 
 		Host.Reset();
-		Say("Drag2DNoCollider: a finger down at (-1, -1), moved to (1, 0), up");
+		Step("Drag2DNoCollider: a finger down at (-1, -1), moved to (1, 0), up");
 		var free = ObjectScene<Drag2DNoCollider>(new Vector3(0f, 4f, 0f));
 		free.OnDragStart().Subscribe(p => Console.WriteLine($"   drag start {P(p)}"));
 		free.OnDrag().Subscribe(p => Console.WriteLine($"   drag {P(p)}"));
@@ -112,9 +111,9 @@ public static class OtherRuns
 		dc.OnDoubleClickDown().Subscribe(p => Console.WriteLine($"[{Time.time:0.00}s]    double click down {P(p)}"));
 		dc.OnDoubleClickUp().Subscribe(p => Console.WriteLine($"[{Time.time:0.00}s]    double click up {P(p)}"));
 		Host.Seconds(0.5f);
-		Say("DoubleClick: two clicks 0.1 s apart (limit 0.3 s)");
+		Step("DoubleClick: two clicks 0.1 s apart (limit 0.3 s)");
 		Clicks(new Vector3(300f, 400f, 0f), 0.1f);
-		Say("two clicks 0.5 s apart: nothing");
+		Step("two clicks 0.5 s apart: nothing");
 		Clicks(new Vector3(300f, 400f, 0f), 0.5f);
 
 		Host.Reset();
@@ -122,9 +121,9 @@ public static class OtherRuns
 		dt.OnDoubleTouchDown().Subscribe(p => Console.WriteLine($"[{Time.time:0.00}s]    double touch down {P(p)}"));
 		dt.OnDoubleTouchUp().Subscribe(p => Console.WriteLine($"[{Time.time:0.00}s]    double touch up {P(p)}"));
 		Host.Seconds(0.5f);
-		Say("DoubleTouch2D on a sprite at (1, 1): two taps on it 0.1 s apart");
+		Step("DoubleTouch2D on a sprite at (1, 1): two taps on it 0.1 s apart");
 		Clicks(ToScreen(new Vector3(1.2f, 1.1f, 0f)), 0.1f);
-		Say("two taps beside it: nothing");
+		Step("two taps beside it: nothing");
 		Clicks(ToScreen(new Vector3(-2f, -2f, 0f)), 0.1f);
 
 		Host.Reset();
@@ -139,7 +138,7 @@ public static class OtherRuns
 			("up 60 px in 0.2 s: nothing", c + new Vector3(0f, 60f, 0f), 12), ("down 300 px", c - new Vector3(0f, 300f, 0f), 12),
 			("left 200 px", c - new Vector3(200f, 0f, 0f), 12), ("right 200 px", c + new Vector3(200f, 0f, 0f), 12) })
 		{
-			Say("Swipe " + what);
+			Step("Swipe " + what);
 			Stroke(c, to, frames);
 			Host.Seconds(0.2f);
 		}
@@ -148,9 +147,9 @@ public static class OtherRuns
 		var touch = ObjectScene<Touch2D>(Vector3.zero);
 		touch.OnTouchDown().Subscribe(p => Console.WriteLine($"   touch down {P(p)}"));
 		touch.OnTouchUp().Subscribe(p => Console.WriteLine($"   touch up {P(p)}"));
-		Say("Touch2D on a sprite at (0, 0): pressed at (0.3, 0.2), released there");
+		Step("Touch2D on a sprite at (0, 0): pressed at (0.3, 0.2), released there");
 		Stroke(ToScreen(new Vector3(0.3f, 0.2f, 0f)), ToScreen(new Vector3(0.3f, 0.2f, 0f)), 3);
-		Say("pressed on it, released beside it: no touch up");
+		Step("pressed on it, released beside it: no touch up");
 		Stroke(ToScreen(new Vector3(0.3f, 0.2f, 0f)), ToScreen(new Vector3(2f, 2f, 0f)), 3);
 
 		Host.Reset();
@@ -160,11 +159,11 @@ public static class OtherRuns
 		lp.OnObservableLong().Subscribe(_ => Console.WriteLine($"[{Time.time:0.00}s]    long"));
 		lp.OnObservablePointerUp().Subscribe(_ => Console.WriteLine($"[{Time.time:0.00}s]    pointer up"));
 		var data = new PointerEventData(EventSystem.current);
-		Say("ObservableLongPointerInterval: pointer down, up 0.2 s later");
+		Step("ObservableLongPointerInterval: pointer down, up 0.2 s later");
 		ExecuteEvents.Execute(lp.gameObject, data, ExecuteEvents.pointerDownHandler);
 		Host.Seconds(0.2f);
 		ExecuteEvents.Execute(lp.gameObject, data, ExecuteEvents.pointerUpHandler);
-		Say("pointer down held 2 s (first after 1 s, then every 0.3 s), up");
+		Step("pointer down held 2 s (first after 1 s, then every 0.3 s), up");
 		ExecuteEvents.Execute(lp.gameObject, data, ExecuteEvents.pointerDownHandler);
 		Host.Seconds(2f);
 		ExecuteEvents.Execute(lp.gameObject, data, ExecuteEvents.pointerUpHandler);
@@ -182,14 +181,14 @@ public static class OtherRuns
 	public static void NotifyRun()
 	{
 		Host.Reset();
-		Say("start: the pending notification is cancelled");
+		Step("start: the pending notification is cancelled");
 		var lnc = Notifier();
 		foreach (var lang in new[] { SystemLanguage.Japanese, SystemLanguage.English })
 		{
 			AppLanguage.Language = lang;
-			Say($"app paused ({lang}): a notification for tomorrow with the TextData message");
+			Step($"app paused ({lang}): a notification for tomorrow with the TextData message");
 			lnc.OnApplicationPause(true);
-			Say("app resumed: cancelled");
+			Step("app resumed: cancelled");
 			lnc.OnApplicationPause(false);
 		}
 		AppLanguage.Language = Application.systemLanguage;
@@ -216,22 +215,22 @@ public static class OtherRuns
 	{
 		Host.Reset();
 		var share = Sharer();
-		Say("share: screenshot, share card, tweet with the image, save to the photos");
+		Step("share: screenshot, share card, tweet with the image, save to the photos");
 		share.Share("Score 12345! #LansaNo");
 		Until(() => share.Completed > 0, 2f);
 		var dir = Application.persistentDataPath;
-		Say($"completion callback {share.Completed}; images/share.png {new FileInfo(Path.Combine(dir, "images/share.png")).Length} bytes (512×512 RGBA), save.png {new FileInfo(Path.Combine(dir, "save.png")).Length} bytes");
+		Step($"completion callback {share.Completed}; images/share.png {new FileInfo(Path.Combine(dir, "images/share.png")).Length} bytes (512×512 RGBA), save.png {new FileInfo(Path.Combine(dir, "save.png")).Length} bytes");
 	}
 
 	public static void HelpersRun()
 	{
 		Host.Reset();
-		Say("Resolution");
+		Step("Resolution");
 		Host.Load(() => Node("Resolution").AddComponent<LansaNo.Utility.Resolution>());
 		Console.WriteLine($"   default {LansaNo.Utility.Resolution.DefaultWidth}×{LansaNo.Utility.Resolution.DefaultHeight}, vSyncCount {QualitySettings.vSyncCount}, targetFrameRate {Application.targetFrameRate}");
 
 		Host.Reset();
-		Say("Splash: kept across the scene change to Title, then faded out and gone");
+		Step("Splash: kept across the scene change to Title, then faded out and gone");
 		Image splash = null;
 		Host.RegisterScene("Splash", () =>
 		{
@@ -251,7 +250,7 @@ public static class OtherRuns
 
 		Host.Reset();
 		UnityEngine.Screen.height = 2340;
-		Say("SafeAreaSetter(Ex) on a tall screen 1080×2340");
+		Step("SafeAreaSetter(Ex) on a tall screen 1080×2340");
 		RectTransform header = null, footer = null, scroll = null, close = null;
 		Host.Load(() =>
 		{
@@ -275,7 +274,7 @@ public static class OtherRuns
 		UnityEngine.Screen.height = 1920;
 
 		Host.Reset();
-		Say("TextAdjuster (limit 300 px), InnerAdjuster (radius 0.5 from (10, -9)), ScrollUV (speed 0.5, 0.25)");
+		Step("TextAdjuster (limit 300 px), InnerAdjuster (radius 0.5 from (10, -9)), ScrollUV (speed 0.5, 0.25)");
 		Text text = null;
 		GameObject inner = null;
 		Material mat = new Material();
@@ -302,14 +301,14 @@ public static class OtherRuns
 		Host.Seconds(1f);
 		Console.WriteLine($"   \"{text.text}\" size {text.fontSize} width {((RectTransform)text.transform).sizeDelta.x}; uv offset {P(mat.GetTextureOffset("_MainTex"))}");
 
-		Say("Timer: Timer.Set(1.5 s) on a new object, Timer.Set(go, 0.5 s) on the text's");
+		Step("Timer: Timer.Set(1.5 s) on a new object, Timer.Set(go, 0.5 s) on the text's");
 		var set = Time.time;
 		Timer.Set(1.5f, () => Console.WriteLine($"   timer fired after {Time.time - set:0.00} s"));
 		Timer.Set(text.gameObject, 0.5f, () => Console.WriteLine($"   timer on {text.name} fired after {Time.time - set:0.00} s"));
 		Host.Seconds(2f);
 		Console.WriteLine($"   timers left {UnityEngine.Object.FindObjectOfType<Timer>() != null}, text object kept {text != null}");
 
-		Say("EventSystemController");
+		Step("EventSystemController");
 		var es = new GameObject("EventSystem").AddComponent<EventSystem>();
 		EventSystemController.IsEnable = false;
 		Console.WriteLine($"   IsEnable false → enabled {es.enabled}");
@@ -323,13 +322,13 @@ public static class OtherRuns
 		{
 			Host.Reset();
 			AppLanguage.Language = lang;
-			Say($"TextSetter, TextLineSpacingSetter (ja 1.2, en 0.9), FontSetter in {lang}");
+			Step($"TextSetter, TextLineSpacingSetter (ja 1.2, en 0.9), FontSetter in {lang}");
 			Console.WriteLine("   " + string.Join(", ", TextScene().Select(t => $"{t.name} \"{t.text}\" font {t.font?.name} spacing {t.lineSpacing}")));
 		}
 		AppLanguage.Language = Application.systemLanguage;
 
 		Host.Reset();
-		Say("IdentificationManager on the main scene's GameController: the ids it hands out, reset at Init");
+		Step("IdentificationManager on the main scene's GameController: the ids it hands out, reset at Init");
 		var h = Build();
 		SaveManager.Instance.Game.PlayCount = 1;
 		Host.Frames(2);
@@ -339,7 +338,7 @@ public static class OtherRuns
 		Console.WriteLine($"   after Init: {game.Id}");
 
 		Host.Reset();
-		Say("DevelopSystem: destroys itself in Awake; its settings still answer");
+		Step("DevelopSystem: destroys itself in Awake; its settings still answer");
 		DevelopSystem dev = null;
 		Host.Load(() =>
 		{

@@ -107,7 +107,6 @@ public static class SamplesScene
 	static object Get(object obj, string field) =>
 		obj.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(obj);
 
-	static void Say(string what) => Console.WriteLine($"[{Time.time:0.00}s] -- {what}");
 
 	/// <summary>Clicks a button, then lets the frames of its throttle pass.</summary>
 	public static void Press(Button button)
@@ -123,27 +122,27 @@ public static class SamplesScene
 	{
 		Host.Reset();
 		var h = Build();
-		Say("SampleUI: _Update once (SetNothing), DelayAction after 1 s, the score ticker every second");
+		Step("SampleUI: _Update once (SetNothing), DelayAction after 1 s, the score ticker every second");
 		Host.Seconds(1.5f);
 
-		Say("popup 1 (the ticker's score while open)");
+		Step("popup 1 (the ticker's score while open)");
 		Press(h.Popup);
 		Host.Seconds(2f);
 		Console.WriteLine($"   SamplePopup1 TextScore {Root(h.Popup1).FindEx("TextScore").GetText().text}");
 		Press(Root(h.Popup1).FindEx("ButtonClose").GetButton());
 		Host.Seconds(0.5f);
-		Say("popup 2, decide");
+		Step("popup 2, decide");
 		Press(h.Share);
 		Host.Seconds(0.5f);
 		Press(Root(h.Popup2).FindEx("ButtonDecide").GetButton());
 		Host.Seconds(0.5f);
-		Say("popup 2, cancel");
+		Step("popup 2, cancel");
 		Press(h.Share);
 		Host.Seconds(0.5f);
 		Press(Root(h.Popup2).FindEx("ButtonCancel").GetButton());
 		Host.Seconds(0.5f);
 
-		Say("fade chain: BlackOut .5, BlackIn .5, WhiteOut 1, WhiteIn 1");
+		Step("fade chain: BlackOut .5, BlackIn .5, WhiteOut 1, WhiteIn 1");
 		var fade = Singleton<FadeManager>.Instance;
 		Press(h.Fade);
 		for (int i = 0; i < 7; i++)
@@ -152,7 +151,7 @@ public static class SamplesScene
 			Host.Seconds(0.5f);
 		}
 
-		Say("fill 1: banner, rectangle, popup ad");
+		Step("fill 1: banner, rectangle, popup ad");
 		UIManager.Instance.ShowFromInspector("SampleFill1");
 		Host.Seconds(0.5f);
 		Press(h.AdBanner);
@@ -163,7 +162,7 @@ public static class SamplesScene
 		Press(Root(h.Fill1).FindEx("ButtonClose").GetButton());
 		Host.Seconds(0.5f);
 
-		Say("fill 2: slides in from the right, alert, review");
+		Step("fill 2: slides in from the right, alert, review");
 		UIManager.Instance.ShowFromInspector("SampleFill2");
 		var rt = Root(h.Fill2).GetRectTransform();
 		Console.WriteLine($"   Root x {rt.anchoredPosition.x:0}");
@@ -174,7 +173,7 @@ public static class SamplesScene
 		Press(Root(h.Fill2).FindEx("ButtonClose").GetButton());
 		Console.WriteLine($"   closed, Root x {rt.anchoredPosition.x:0}, active {Root(h.Fill2).activeSelf}");
 
-		Say("fill 3: slides in from the top");
+		Step("fill 3: slides in from the top");
 		UIManager.Instance.ShowFromInspector("SampleFill3");
 		Host.Frame();
 		Console.WriteLine($"   Root y {Root(h.Fill3).GetRectTransform().anchoredPosition.y:0}");
@@ -183,23 +182,23 @@ public static class SamplesScene
 		Press(Root(h.Fill3).FindEx("ButtonClose").GetButton());
 		Host.Seconds(0.5f);
 
-		Say("drag the SampleDrag sprite from (-2, 2) to (-1, 3), slowly (no swipe)");
+		Step("drag the SampleDrag sprite from (-2, 2) to (-1, 3), slowly (no swipe)");
 		Stroke(h.Drag.transform.position, new Vector3(-1f, 3f, 0f), 70);
 		Console.WriteLine($"   SampleDrag at {h.Drag.transform.position}");
 		Host.Seconds(1f);
 
-		Say("swipe up (600 px in 0.2 s): SampleSwipe moves to the top");
+		Step("swipe up (600 px in 0.2 s): SampleSwipe moves to the top");
 		var start = h.Swipe.transform.position;
 		Stroke(start, start + new Vector3(0f, 3f, 0f), 12);
 		Host.Seconds(0.6f);
 		Console.WriteLine($"   SampleSwipe at {h.Swipe.transform.position}");
 		Host.Seconds(1f);
 
-		Say("double click");
+		Step("double click");
 		Stroke(h.DoubleClick.transform.position, h.DoubleClick.transform.position, 2);
 		Stroke(h.DoubleClick.transform.position, h.DoubleClick.transform.position, 2);
 		Host.Seconds(1f);
-		Say("double touch on the SampleDoubleTouch sprite");
+		Step("double touch on the SampleDoubleTouch sprite");
 		Stroke(h.DoubleTouch.transform.position, h.DoubleTouch.transform.position, 2);
 		Stroke(h.DoubleTouch.transform.position, h.DoubleTouch.transform.position, 2);
 		Host.Seconds(0.5f);

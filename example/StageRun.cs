@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using LansaNo.App;
 using LansaNo.Core;
+using static MainScene;
 
 public static class StageRun
 {
@@ -17,14 +18,12 @@ public static class StageRun
 	{
 		public GameStatus Status;
 		public readonly List<GameEvent> Events = new List<GameEvent>();
-		public PhaseGaugeView Phase;
+		public int Phase;
 		public float Gauge;
 		public CustomInteger Score, Coin;
 		public int Stage;
-		public float Every = 2f;
+		const float Every = 2f;
 		float _Next;
-
-		public sealed class PhaseGaugeView { public int Current, Count; }
 
 		public Watch(bool print)
 		{
@@ -36,7 +35,7 @@ public static class StageRun
 				if (print) Console.WriteLine($"[{Time.time:0.00}s] event {e}");
 			});
 			UIManager.Instance.StreamEvent.Subscribe(e => { if (print) Console.WriteLine($"[{Time.time:0.00}s] ui {e}"); });
-			game.StreamPhaseGauge.Subscribe(p => Phase = new PhaseGaugeView { Current = p.CurrentPhaseIndex });
+			game.StreamPhaseGauge.Subscribe(p => Phase = p.CurrentPhaseIndex);
 			game.StreamWeaponGauge.Subscribe(g => Gauge = g);
 			game.StreamScore.Subscribe(v => Score = v);
 			game.StreamStageIndex.Subscribe(v => Stage = v);
@@ -62,7 +61,7 @@ public static class StageRun
 			var save = SaveManager.Instance.Game;
 			var sound = SoundManager.Instance;
 			var p = GameObject.FindObjectOfType<UnitPlayer>().transform.position;
-			return $"[{Time.time:0.00}s] state {Status} player ({p.x:0.0},{p.y:0.0}) stage {Stage + 1} round {save.ProgressRound + 1} phase {(Phase?.Current ?? 0) + 1}"
+			return $"[{Time.time:0.00}s] state {Status} player ({p.x:0.0},{p.y:0.0}) stage {Stage + 1} round {save.ProgressRound + 1} phase {Phase + 1}"
 				+ $" score {Score} coin {Coin} total {game.TotalCoin} crashed {game.CrashedEnemyCount} enemies {Enemies().Count()}"
 				+ $" gauge {Gauge:0.00} effects {EffectManager.Instance.GetComponentsInChildren<SpriteRenderer>().Length}"
 				+ $" se {sound.GetComponentsInChildren<AudioSource>().Count(a => !a.loop && a.isPlaying)} bgm {(SoundManager.Bgm)(sound.PlayingBgm + 1)}";
@@ -127,11 +126,6 @@ public static class StageRun
 
 	static string Texts(GameObject screen) =>
 		string.Join(", ", screen.GetComponentsInChildren<Text>().Select(t => $"{t.name} {t.text}"));
-
-	static void Step(string what, bool done)
-	{
-		Console.WriteLine($"[{Time.time:0.00}s] -- {what}{(done ? "" : " (not reached)")}");
-	}
 
 	public static void Run()
 	{

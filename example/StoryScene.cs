@@ -77,7 +77,6 @@ public static class StoryScene
 		return Until(done, sec, () => Mouse(Vector3.zero, n++ % 20 < 2));
 	}
 
-	static void Step(string what, bool done) => Console.WriteLine($"[{Time.time:0.00}s] -- {what}{(done ? "" : " (not reached)")}");
 
 	public static void Run()
 	{

@@ -38,8 +38,6 @@ public static class TutorialScene
 	static void BuildScene()
 	{
 		foreach (var t in Targets) t.Find().tag = t.Tag;
-		// the enhancement slot is a button in the game's layout (the tutorial frames it by the button's image)
-		if (Menus.Slots[0].GetComponent<Button>() == null) Menus.Slots[0].gameObject.AddComponent<Button>();
 
 		var tm = Node("TutorialManager").AddComponent<TutorialManager>();
 		Set(tm, "_DataGame", Data<DataGame>());
@@ -81,7 +79,7 @@ public static class TutorialScene
 
 	static bool Step(string what, bool done)
 	{
-		if (_Print) Console.WriteLine($"[{Time.time:0.00}s] -- {what}{(done ? "" : " (not reached)")}");
+		if (_Print) MainScene.Step(what, done);
 		return done;
 	}
 

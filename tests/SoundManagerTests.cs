@@ -27,20 +27,15 @@ namespace Tests
 			return pools;
 		}
 
-		void Set(string field, object value)
-		{
-			typeof(SoundSystem).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(_Sound, value);
-		}
-
 		public SoundManagerTests()
 		{
 			Host.Reset();
 			Host.Load(() =>
 			{
 				_Sound = new GameObject("SoundManager").AddComponent<SoundManager>();
-				Set("_BgmCurve", new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f)));
-				Set("_PoolBgm", Pools(7));
-				Set("_PoolSe", Pools(5));
+				MainScene.Set(_Sound, "_BgmCurve", new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f)));
+				MainScene.Set(_Sound, "_PoolBgm", Pools(7));
+				MainScene.Set(_Sound, "_PoolSe", Pools(5));
 			});
 			_Bgm = _Sound.transform.Find("Bgm").GetComponents<AudioSource>();
 			_Se = _Sound.transform.Find("Se").GetComponents<AudioSource>();

@@ -19,7 +19,8 @@ namespace Tests
 			var h = MainScene.Build();
 			var save = SaveManager.Instance;
 			save.Game.PlayCount = 1;
-			seed?.Invoke(save.Game);
+			if (seed == null) return h;
+			seed(save.Game);
 			save.Save();
 			Host.Reset();
 			return MainScene.Build();

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using LansaNo.App;
 using UnityEngine;
 using Xunit;
@@ -11,29 +9,16 @@ namespace Tests
 	/// 出荷データ (src/Assets/Scripts/App/Data/*.json) で WeaponManager の曲線を確かめる
 	public class WeaponDataTests
 	{
-		/// データファイルをアセットに読む
-		static T Load<T>() where T : ScriptableObject
-		{
-			var asset = ScriptableObject.CreateInstance<T>();
-			JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets/Scripts/App/Data", typeof(T).Name + ".json")), asset);
-			return asset;
-		}
-
-		static void Set(object target, string field, object value)
-		{
-			target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-		}
-
 		public WeaponDataTests()
 		{
 			Host.Reset();
 			AppLanguage.Language = SystemLanguage.Japanese;
 			var manager = new GameObject("WeaponManager").AddComponent<WeaponManager>();
-			Set(manager, "_DataWeapon", Load<DataWeapon>());
-			Set(manager, "_DataWeaponBasic", Load<DataWeaponBasic>());
-			Set(manager, "_DataWeaponOrbit", Load<DataWeaponOrbit>());
-			Set(manager, "_DataWeaponSpecial", Load<DataWeaponSpecial>());
-			Set(manager, "_ShellData", Load<DataShell>());
+			MainScene.Set(manager, "_DataWeapon", MainScene.Data<DataWeapon>());
+			MainScene.Set(manager, "_DataWeaponBasic", MainScene.Data<DataWeaponBasic>());
+			MainScene.Set(manager, "_DataWeaponOrbit", MainScene.Data<DataWeaponOrbit>());
+			MainScene.Set(manager, "_DataWeaponSpecial", MainScene.Data<DataWeaponSpecial>());
+			MainScene.Set(manager, "_ShellData", MainScene.Data<DataShell>());
 		}
 
 		// weapon 98: ダメージ = Lv^2 * (2 - 1) + 10, コスト = Lv^2 * 10 + 10
@@ -67,15 +52,15 @@ namespace Tests
 		[Fact]
 		public void ShippedDataFilesLoadIntoTheirAssets()
 		{
-			var weapons = Load<DataWeapon>().WeaponList;
+			var weapons = MainScene.Data<DataWeapon>().WeaponList;
 			Assert.Contains(weapons, w => w.No == TutorialWeapon.GachaFirstWeaponNo);
 			Assert.All(Enum.GetValues(typeof(Rarity)).Cast<Rarity>(), r => Assert.True(weapons.Count(w => w.Rarity == r) >= 3));
-			Assert.Equal(3, Load<DataGacha>().Probability.Length);
-			Assert.Equal(2, Load<DataGacha>().PurchaseList.Count);
-			Assert.All(Load<DataLevelDesign>().LevelDesign, s => Assert.True(s.PhaseList.Last().IsBoss));
-			Assert.Contains(Load<DataEnemy>().EnemyList, e => e.IsBoss);
-			Assert.Equal(0.1f, Load<DataGame>().ScoreToCoinRate);
-			Assert.Equal(3, Load<DataSystem>().AdInterstitialInterval);
+			Assert.Equal(3, MainScene.Data<DataGacha>().Probability.Length);
+			Assert.Equal(2, MainScene.Data<DataGacha>().PurchaseList.Count);
+			Assert.All(MainScene.Data<DataLevelDesign>().LevelDesign, s => Assert.True(s.PhaseList.Last().IsBoss));
+			Assert.Contains(MainScene.Data<DataEnemy>().EnemyList, e => e.IsBoss);
+			Assert.Equal(0.1f, MainScene.Data<DataGame>().ScoreToCoinRate);
+			Assert.Equal(3, MainScene.Data<DataSystem>().AdInterstitialInterval);
 		}
 	}
 }
