@@ -29,11 +29,7 @@ public static class MenuRuns
 	/// <summary>A clean save, the main scene and its first frames (PlayCount 1: the first-play tutorial is a scene of its own).</summary>
 	public static Handles Begin()
 	{
-		Host.Reset();
-		Directory.CreateDirectory(SaveDir);
-		StageRun.ClearSave();
-		var h = Build();
-		Save.PlayCount = 1;
+		var h = Fresh();
 		Game.StreamEvent.Where(e => e == GameEvent.WaitTap).Subscribe(_ => _WaitTap = true);
 		Host.Frames(2);
 		return h;

@@ -121,6 +121,7 @@ public static class StageRun
 
 	public static void ClearSave()
 	{
+		Directory.CreateDirectory(MainScene.SaveDir);
 		foreach (var f in new[] { "game.bin", "system.bin" }) File.Delete(Path.Combine(MainScene.SaveDir, f));
 	}
 
@@ -129,11 +130,7 @@ public static class StageRun
 
 	public static void Run()
 	{
-		Host.Reset();
-		Directory.CreateDirectory(MainScene.SaveDir);
-		ClearSave();
-		var h = MainScene.Build();
-		SaveManager.Instance.Game.PlayCount = 1;    // the first-play tutorial has its own scene
+		var h = Fresh();
 		var w = new Watch(true);
 		var game = GameController.Instance;
 

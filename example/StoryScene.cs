@@ -80,13 +80,9 @@ public static class StoryScene
 
 	public static void Run()
 	{
-		Host.Reset();
-		System.IO.Directory.CreateDirectory(SaveDir);
-		StageRun.ClearSave();
-		var h = Build();
+		var h = Fresh();
 		Register();
 		var save = SaveManager.Instance.Game;
-		save.PlayCount = 1;    // the first-play tutorial has its own run
 		var w = new StageRun.Watch(true);
 		var ui = new List<UIEvent>();
 		UIManager.Instance.StreamEvent.Subscribe(ui.Add);

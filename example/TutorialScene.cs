@@ -185,7 +185,6 @@ public static class TutorialScene
 	public static void Run()
 	{
 		Host.Reset();
-		System.IO.Directory.CreateDirectory(SaveDir);
 		StageRun.ClearSave();
 		TutorialManager.IsTutorial = false;
 		Register();
