@@ -58,7 +58,7 @@ namespace UnityEngine
 				_SceneLoads.RemoveAt(0);
 				LoadScene(load.Name, load.Mode);
 			}
-			foreach (var d in Doomed.Where(d => d.Due < Time.time).ToList()) { Doomed.Remove(d); Kill(d.Target); }
+			KillDue(d => d.Due < Time.time);    // destroyed before this frame (during a load): gone before Start
 			for (int pass = 0; pass < 8; pass++)
 			{
 				var starting = Behaviours.Where(m => m._On && !m._Started).ToList();
@@ -82,13 +82,7 @@ namespace UnityEngine
 			Raise(Updating);
 			foreach (var m in Behaviours.ToArray()) if (m._On && m._Started) Send(m, "LateUpdate");
 			Resume(true);
-			for (int pass = 0; pass < 16; pass++)
-			{
-				var due = Doomed.Where(d => d.Due <= Time.time).ToList();
-				if (due.Count == 0) break;
-				Doomed.RemoveAll(d => d.Due <= Time.time);
-				foreach (var d in due) Kill(d.Target);
-			}
+			for (int pass = 0; pass < 16 && KillDue(d => d.Due <= Time.time) > 0; pass++) { }
 			Objects.RemoveAll(o => o._Destroyed);
 			Behaviours.RemoveAll(o => o._Destroyed);
 			Colliders.RemoveAll(o => o._Destroyed);
@@ -116,12 +110,7 @@ namespace UnityEngine
 			var list = _Pending;
 			_Pending = new List<MonoBehaviour>();
 			foreach (var m in list) m._Deferred = false;
-			foreach (var m in list)
-				if (!m._Awoken && !m._Dying && !m._Destroyed && m.gameObject.Live)
-				{
-					m._Awoken = true;
-					Send(m, "Awake");
-				}
+			foreach (var m in list) Awaken(m);
 			foreach (var m in list) Sync(m);
 		}
 
@@ -148,7 +137,7 @@ namespace UnityEngine
 		/// <summary>Destroys everything in the scenes, puts the clock back to 0, clears the registries and raises Resetting.</summary>
 		public static void Reset()
 		{
-			foreach (var go in Objects.ToArray()) if (go.transform._Parent == null && !go._Asset) Kill(go);
+			foreach (var go in Objects.ToArray()) if (IsSceneRoot(go)) Kill(go);
 			Objects.Clear(); Behaviours.Clear(); Colliders.Clear(); Routines.Clear(); Invokes.Clear(); Doomed.Clear();
 			Assets.Clear(); _Scenes.Clear(); SceneNames.Clear(); _SceneLoads.Clear(); _Pending.Clear(); Physics2D.Contacts.Clear();
 			_LoadDepth = 0;
@@ -196,7 +185,7 @@ namespace UnityEngine
 			if (mode == LoadSceneMode.Single)
 			{
 				foreach (var go in Objects.ToArray())
-					if (go.transform._Parent == null && !go._Asset && go._Scene != KeptScene) Kill(go);
+					if (IsSceneRoot(go) && go._Scene != KeptScene) Kill(go);
 				LoadedScenes.Clear();
 				ActiveScene = name;
 			}
@@ -241,13 +230,8 @@ namespace UnityEngine
 		internal static void Sync(MonoBehaviour m)
 		{
 			if (m._Deferred || m._Destroyed) return;
+			Awaken(m);
 			bool live = !m._Dying && m.gameObject.Live;
-			if (live && !m._Awoken)
-			{
-				m._Awoken = true;
-				Send(m, "Awake");
-				live = !m._Dying && m.gameObject.Live;
-			}
 			bool on = live && m.enabled;
 			if (on != m._On)
 			{
@@ -257,11 +241,21 @@ namespace UnityEngine
 			if (!live) m.StopAllCoroutines();
 		}
 
+		/// <summary>Awake, once, for a behaviour on a live object.</summary>
+		static void Awaken(MonoBehaviour m)
+		{
+			if (m._Awoken || m._Dying || m._Destroyed || !m.gameObject.Live) return;
+			m._Awoken = true;
+			Send(m, "Awake");
+		}
+
 		internal static void SyncTree(GameObject go)
 		{
 			foreach (var c in go._Components.ToArray()) if (c is MonoBehaviour m) Sync(m);
 			foreach (var t in go.transform._Children.ToArray()) SyncTree(t.gameObject);
 		}
+
+		internal static bool IsSceneRoot(GameObject go) => go.transform._Parent == null && !go._Asset;
 
 		internal static List<GameObject> Tree(GameObject go, List<GameObject> into = null)
 		{
@@ -300,6 +294,15 @@ namespace UnityEngine
 				c._Destroyed = true;
 			}
 			else o._Destroyed = true;
+		}
+
+		/// <summary>Destroys the doomed objects that are due; how many.</summary>
+		static int KillDue(Predicate<(Object Target, float Due)> due)
+		{
+			var list = Doomed.FindAll(due);
+			Doomed.RemoveAll(due);
+			list.ForEach(d => Kill(d.Target));
+			return list.Count;
 		}
 
 		static void Resume(bool endOfFrame)

@@ -78,21 +78,12 @@ namespace UnityEngine
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = Vector2.one;
-		/// <summary>Follows the drawn size of the SpriteRenderer on the object, placed by its sprite's pivot.</summary>
-		public bool autoTiling;
 
 		internal override Shape World()
 		{
-			Vector2 box = size, at = offset, s = transform.lossyScale;
-			var sr = autoTiling ? GetComponent<SpriteRenderer>() : null;
-			if (sr != null)
-			{
-				box = sr.size;
-				var b = sr.sprite == null ? default : sr.sprite.bounds;
-				at = new Vector2(b.size.x == 0f ? 0f : b.center.x / b.size.x * box.x, b.size.y == 0f ? 0f : b.center.y / b.size.y * box.y);
-			}
+			Vector2 s = transform.lossyScale;
 			var a = transform.eulerAngles.z * Mathf.Deg2Rad;
-			return new Shape { Box = true, C = transform.TransformPoint(at), H = new Vector2(box.x * Mathf.Abs(s.x), box.y * Mathf.Abs(s.y)) / 2f, Cos = Mathf.Cos(a), Sin = Mathf.Sin(a) };
+			return new Shape { Box = true, C = transform.TransformPoint(offset), H = new Vector2(size.x * Mathf.Abs(s.x), size.y * Mathf.Abs(s.y)) / 2f, Cos = Mathf.Cos(a), Sin = Mathf.Sin(a) };
 		}
 	}
 
@@ -100,7 +91,6 @@ namespace UnityEngine
 	{
 		public Collider2D collider;
 		public Vector2 point;
-		public Transform transform => collider == null ? null : collider.transform;
 		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 	}
 

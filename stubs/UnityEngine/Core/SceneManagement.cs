@@ -30,7 +30,7 @@ namespace UnityEngine.SceneManagement
 		{
 			if (!Host.LoadedScenes.Remove(sceneName)) throw new ArgumentException("Scene to unload is invalid");
 			foreach (var go in Host.Objects.ToArray())
-				if (go.transform.parent == null && !go._Asset && go._Scene == sceneName) Object.Destroy(go);
+				if (Host.IsSceneRoot(go) && go._Scene == sceneName) Object.Destroy(go);
 			return new AsyncOperation();
 		}
 	}

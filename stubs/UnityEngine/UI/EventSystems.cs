@@ -112,7 +112,6 @@ namespace UnityEngine.EventSystems
 		/// <summary>Enabled raycast-target graphics under the position, top-most (last in hierarchy order) first.</summary>
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
 		{
-			Graphic.Live.RemoveAll(g => g == null);
 			// stable sort of the newest first: of two roots, the one enabled later is on top
 			var hits = Enumerable.Reverse(Graphic.Live).Where(g => g.raycastTarget && g.Contains(eventData.position));
 			foreach (var g in hits.OrderByDescending(g => g.transform, Comparer<Transform>.Create(Order)))

@@ -15,7 +15,7 @@ namespace UnityEngine
 			object r = method switch
 			{
 				"getFilesDir" => new AndroidJavaObject(System.IO.Path.Combine(Application.persistentDataPath, "internal")),
-				"getCanonicalPath" or "getAbsolutePath" => _Name,
+				"getCanonicalPath" => _Name,
 				_ => null,
 			};
 			return r is T t ? t : default;

@@ -36,7 +36,6 @@ namespace UnityEngine
 				static float D(float r) => Mathf.Repeat(r * Mathf.Rad2Deg, 360f);
 				return new Vector3(D(ex), D(ey), D(ez));
 			}
-			set => this = Euler(value);
 		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(

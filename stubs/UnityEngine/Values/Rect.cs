@@ -24,7 +24,6 @@ namespace UnityEngine
 
 	public struct Matrix4x4
 	{
-		System.Numerics.Matrix4x4 _M;
-		public static Matrix4x4 identity => new Matrix4x4 { _M = System.Numerics.Matrix4x4.Identity };
+		public static Matrix4x4 identity => default;
 	}
 }
