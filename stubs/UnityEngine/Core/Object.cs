@@ -117,7 +117,7 @@ namespace UnityEngine
 			{
 				bool engine = t.Assembly == typeof(Object).Assembly;
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsDefined(typeof(NonSerializedAttribute)) && (engine || (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly) && IsData(f.FieldType))
+					if ((engine ? !f.IsDefined(typeof(NonSerializedAttribute)) : SerializeField.IsSaved(f) && !f.IsInitOnly) && IsData(f.FieldType))
 						list.Add(f);
 			}
 			return _Fields[type] = list.ToArray();

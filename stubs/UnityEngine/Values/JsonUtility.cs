@@ -22,7 +22,7 @@ namespace UnityEngine
 				var list = new List<MemberInfo>();
 				for (; t != null && t != typeof(object) && !(typeof(Object).IsAssignableFrom(t) && t.Assembly == typeof(Object).Assembly); t = t.BaseType)
 					list.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-						.Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute))));
+						.Where(SerializeField.IsSaved));
 				return list;
 			}
 			protected override JsonProperty CreateProperty(MemberInfo m, MemberSerialization ms)
