@@ -28,7 +28,7 @@ namespace LansaNo.App
 		public static implicit operator CustomInteger(ulong v) { return new CustomInteger(v); }
 		public static explicit operator int(CustomInteger v) { return (int)v._Value; }
 
-		static BigInteger Scaled(float f) { return new BigInteger(Math.Round(f * 1e6)); }
+		static BigInteger Scaled(float f) { return new BigInteger(Math.Round(f * (double)Scale)); }
 
 		public static CustomInteger operator -(CustomInteger a) { return new CustomInteger(-a._Value); }
 		public static CustomInteger operator +(CustomInteger a, CustomInteger b) { return new CustomInteger(a._Value + b._Value); }
@@ -56,7 +56,7 @@ namespace LansaNo.App
 		/// <summary>a / b の割合</summary>
 		public static float Rate(CustomInteger a, CustomInteger b)
 		{
-			return b._Value.IsZero ? 0f : (float)((double)(a._Value * Scale / b._Value) / 1e6);
+			return b._Value.IsZero ? 0f : (float)((double)(a._Value * Scale / b._Value) / (double)Scale);
 		}
 
 		/// <summary>保存用の文字列 (new CustomInteger(string) で戻る)</summary>

@@ -17,24 +17,26 @@ namespace LansaNo.App.Action
 
 		private System.Collections.Generic.List<DataLevelDesign.PhaseData> Phases { get { return _Asset.LevelDesign[_StageIndex].PhaseList; } }
 
+		/// <summary>始めるフェーズ (セーブの進行から)</summary>
+		private int StartPhaseIndex { get { return Mathf.Min(SaveManager.Instance.Game.ProgressPhaseIndex, Phases.Count - 1); } }
+
 		private void Start()
 		{
 			var game = GameController.Instance;
-			var save = SaveManager.Instance.Game;
 			var isPlay = false;
 
 			game.StreamStageIndex.Subscribe(i => _StageIndex = i);
 
 			// 初期化 (進行中のフェーズを表示)
 			game.StreamStatus.Where(s => s == GameStatus.Init)
-				.Subscribe(_ => game.PhaseGauge = GetGaugeData(Mathf.Min(save.ProgressPhaseIndex, Phases.Count - 1)));
+				.Subscribe(_ => game.PhaseGauge = GetGaugeData(StartPhaseIndex));
 
 			// プレイ開始 (途中のフェーズからなら得点補正)
 			game.StreamStatus.Where(s => s == GameStatus.Play)
 				.Subscribe(_ =>
 				{
 					isPlay = true;
-					var index = Mathf.Min(save.ProgressPhaseIndex, Phases.Count - 1);
+					var index = StartPhaseIndex;
 					if (index > 0) game.PhaseSkip = Phases[index].Skip;
 					StartPhase(index);
 				});
