@@ -214,6 +214,7 @@ public static class MenuRuns
 	/// <summary>ranking: the IP answer from a local file, the score posted on GameOver, the own rank, the top list; no answer hides the ID.</summary>
 	public static void Ranking()
 	{
+		Directory.CreateDirectory(SaveDir);
 		File.WriteAllText(IpAnswer, "{\"status\":\"success\",\"countryCode\":\"TW\"}");
 		var h = Begin();
 		var id = M.Ranking.gameObject.FindObject("TextMyID");

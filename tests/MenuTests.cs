@@ -59,7 +59,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void EnhanceTapBuysOneLvForNextCostOrNothingWithTooFewCoins()
+		public void EnhanceTapBuysOneLvForNextCostOrNothingWithTooFewCoinsAndBothAreSaved()
 		{
 			Boot();
 			Game.TotalCoin = 30;
@@ -71,6 +71,11 @@ namespace Tests
 			Assert.Equal(2ul, Lv(98));
 			Assert.True(Game.TotalCoin == 10);
 			Assert.Equal(0.25f, M.Slots[0].transform.Find("TextCost").GetComponent<Text>().color.a);
+			Tap(Btn(M.Enhancement, "ButtonClose"));
+			Host.Reset();
+			Build();
+			Assert.True(Game.TotalCoin == 10);
+			Assert.Equal(2ul, Lv(98));
 		}
 
 		[Fact]

@@ -312,6 +312,7 @@ namespace LansaNo.App {
 			_EquipData.ForEach(x => {
 				save.EquipWeaponNo.Add(x.WeaponParameter.Weapon.No);
 			});
+			save.Coin = _StreamTotalCoin.Value;
 
 			SaveManager.Instance.Save();
 		}
