@@ -331,6 +331,7 @@ public static class OtherRuns
 		Step("IdentificationManager on the main scene's GameController: the ids it hands out, reset at Init");
 		var h = Build();
 		SaveManager.Instance.Game.PlayCount = 1;
+		SaveManager.Instance.Game.ScenarioFlag.EventNo = 0;
 		Host.Frames(2);
 		var game = GameController.Instance;
 		Console.WriteLine($"   ids {game.Id}, {game.Id}, {game.Id}");

@@ -1,7 +1,8 @@
 // The scenario scene `ScenarioEvent`, built in code as Unity's scene loader would: ScenarioEvent with its world map, black cover, human
-// and death pictures, the map and human markers of each stage, its camera and the typewriter text. `story` plays Eventer's events on the
-// main scene from the ScenarioFlag: stage start with a scenario (the cut-scene played, ScenarioFinished), stage clear, result, and the
-// next stage's start without a scenario.
+// and death pictures, the map and human markers of each stage, its camera and the typewriter text; Eventer loads it. `story` plays
+// Eventer's events on the main scene from the ScenarioFlag: stage start with a scenario (the cut-scene loaded, tapped through,
+// ScenarioFinished, unloaded, then WaitTap), stage 2 cleared by the ship with its Ending cut-scene, result, and the next stage's start
+// without a scenario.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -78,21 +79,19 @@ public static class StoryScene
 	}
 
 
+	/// <summary>Whether the cut-scene's scene is loaded (its ScenarioEvent is there).</summary>
+	public static bool Loaded => UnityEngine.Object.FindObjectOfType<ScenarioEvent>() != null;
+
 	public static void Run()
 	{
 		var h = Fresh();
 		Register();
 		var save = SaveManager.Instance.Game;
+		save.ScenarioFlag.EventNo = 1;
 		var w = new StageRun.Watch(true);
 		var ui = new List<UIEvent>();
 		UIManager.Instance.StreamEvent.Subscribe(ui.Add);
 		string Flag() => $"ScenarioFlag EventNo {save.ScenarioFlag.EventNo} stage {save.ScenarioFlag.StageNo} round {save.ScenarioFlag.Round} phase {save.ScenarioFlag.PhaseNo}";
-
-		Console.WriteLine($"== stage start with a scenario: {Flag()}");
-		Step("WaitTap", Until(() => w.Saw(GameEvent.WaitTap), 10f));
-		Console.WriteLine($"   Eventer set ScenarioEvent.EventNo {ScenarioEvent.EventNo}, EventPrefix {ScenarioEvent.EventPrefix}; {Flag()}");
-		Console.WriteLine($"   (no line of the game loads the scenario scene: the host loads \"{Name}\" additively for the cut-scene Eventer chose)");
-		SceneManager.LoadScene(Name, LoadSceneMode.Additive);
 		var shown = "";
 		Action text = () =>
 		{
@@ -101,20 +100,40 @@ public static class StoryScene
 			Console.WriteLine($"[{Time.time:0.00}s]    text \"{shown}\"");
 		};
 		Host.Updating += text;
-		Step("cut-scene tapped through: ScenarioFinished after the BlackOut", StoryScene.TapThrough(() => w.Saw(GameEvent.ScenarioFinished), 90f));
-		Host.Updating -= text;
-		SceneManager.UnloadSceneAsync(Name);
-		Mouse(Vector3.zero, false);
-		Host.Frame();
 
-		Console.WriteLine("== stage clear");
+		Console.WriteLine($"== stage start with a scenario (a new save's EventNo 1): {Flag()}");
+		Step($"Eventer loads the \"{Name}\" scene", Until(() => Loaded, 5f));
+		Console.WriteLine($"   ScenarioEvent.EventNo {ScenarioEvent.EventNo}, EventPrefix {ScenarioEvent.EventPrefix}, main camera cullingMask {Camera.main.cullingMask}");
+		Step("cut-scene tapped through: ScenarioFinished after the BlackOut", TapThrough(() => w.Saw(GameEvent.ScenarioFinished), 90f));
+		Mouse(Vector3.zero, false);
+		Step("WaitTap", Until(() => w.Saw(GameEvent.WaitTap), 5f));
+		Host.Frame();
+		Step($"scene unloaded {!Loaded}, cullingMask {Camera.main.cullingMask}; {Flag()}");
+
+		Console.WriteLine("== the Ending: a later save, stage 2 from phase 5 with the weapon at Lv 30; the ship kills the stage boss");
+		save.ProgressStageIndex = 1;
+		save.ProgressPhaseIndex = 4;
+		save.ScenarioFlag.StageNo = 2;
+		save.WeaponList[0].Lv = 30;
+		SaveManager.Instance.Save();
+		Host.Reset();
+		Register();
+		h = Build();
+		save = SaveManager.Instance.Game;
+		w = new StageRun.Watch(true);
+		UIManager.Instance.StreamEvent.Subscribe(ui.Add);
+		Step("WaitTap", Until(() => w.Saw(GameEvent.WaitTap), 10f));
 		Click(h.StartButton);
 		StageRun.Grab(h);
-		Until(() => false, 2f, () => StageRun.Aim(h));
-		Console.WriteLine("   (the host sends StageClear, as ActionStageBoss does when the stage boss falls)");
-		GameController.Instance.SendEvent(GameEvent.StageClear);
-		Step("Eventer's clear sequence: StageClearEventFinished", Until(() => w.Saw(GameEvent.StageClearEventFinished), 10f));
-		Console.WriteLine($"   {Flag()}");
+		Until(() => w.Saw(GameEvent.StageClear) || w.Status != GameStatus.Play, 60f, () => StageRun.Aim(h));
+		Step("the stage boss falls: StageClear", w.Saw(GameEvent.StageClear));
+		Mouse(h.Player.transform.position, false);
+		Step($"Eventer's clear sequence loads \"{Name}\"", Until(() => Loaded, 10f));
+		Console.WriteLine($"   ScenarioEvent.EventNo {ScenarioEvent.EventNo}, EventPrefix {ScenarioEvent.EventPrefix}");
+		Step("Ending tapped through: ScenarioFinished", TapThrough(() => w.Saw(GameEvent.ScenarioFinished), 60f));
+		Mouse(Vector3.zero, false);
+		Step("StageClearEventFinished", Until(() => w.Saw(GameEvent.StageClearEventFinished), 10f));
+		Step($"scene unloaded {!Loaded}; {Flag()}");
 
 		Console.WriteLine("== result: Eventer's retry events");
 		Until(() => h.GameOverDecide.interactable, 10f);
@@ -128,7 +147,8 @@ public static class StoryScene
 		Step("Init", Until(() => w.Status == GameStatus.Init, 5f));
 		var at = Time.frameCount;
 		var tap = Until(() => w.Saw(GameEvent.WaitTap), 5f);
-		Step($"WaitTap {Time.frameCount - at} frames after Init", tap);
+		Step($"WaitTap {Time.frameCount - at} frames after Init, scene loaded {Loaded}", tap);
 		Console.WriteLine($"   {Flag()}");
+		Host.Updating -= text;
 	}
 }

@@ -1,6 +1,7 @@
 // The additive `Tutorial` scene, built in code as Unity's scene loader would: TutorialManager with its black cover, circle and box masks
 // (TutorialRaycaster forwarding taps to the button pointed at), effects and text canvas. Eventer loads it on a first play (PlayCount 0).
-// `tutorial` plays a first play through all of TutorialManager's steps with scripted taps on the masks.
+// `tutorial` plays a first play: the opening cut-scene (ScenarioEvent, loaded by Eventer for a new save's EventNo 1), then all of
+// TutorialManager's steps with scripted taps on the masks.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -32,8 +33,13 @@ public static class TutorialScene
 		("Tutorial/Equipment/Back", () => Menus.Equipment.gameObject.FindObject("ButtonClose")),
 	};
 
-	/// <summary>Registers the scene's builder with the engine stand-in (after Host.Reset, before the main scene's first frame).</summary>
-	public static void Register() => Host.RegisterScene("Tutorial", BuildScene);
+	/// <summary>Registers the scene's builder with the engine stand-in (after Host.Reset, before the main scene's first frame),
+	/// and the cut-scene's, which a first play opens with.</summary>
+	public static void Register()
+	{
+		Host.RegisterScene("Tutorial", BuildScene);
+		StoryScene.Register();
+	}
 
 	static void BuildScene()
 	{
@@ -149,6 +155,9 @@ public static class TutorialScene
 		Host.Frames(2);
 		if (!Step($"Eventer loaded the Tutorial scene (PlayCount {save.Game.PlayCount}); IsIgnoreSave {save.IsIgnoreSave}", UnityEngine.Object.FindObjectOfType<TutorialManager>() != null))
 			return false;
+		if (!Step("the opening cut-scene Eventer loaded, tapped through: ScenarioFinished", StoryScene.TapThrough(() => w.Saw(GameEvent.ScenarioFinished), 90f)))
+			return false;
+		Mouse(Vector3.zero, false);
 
 		if (!PlayToResult(h, w, false)) return false;
 		Step($"tutorial coin bonus {h.Game.TutorialCoin}: coins of the play {w.Coin}, total {GameController.Instance.TotalCoin}", true);

@@ -10,7 +10,6 @@ using LansaNo.Touch;
 using LansaNo.Utility;
 using UniRx;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
@@ -56,13 +55,15 @@ namespace Tests
 		public void StageWithScenarioPlaysItWithoutOneWaitTapFollows()
 		{
 			ScenarioEvent.EventPrefix = "";
-			StageTests.Boot();
+			StageTests.Boot(g => g.ScenarioFlag.EventNo = 1);
 			StoryScene.Register();
 			var w = new StageRun.Watch(false);
-			Assert.True(MainScene.Until(() => w.Saw(GameEvent.WaitTap), 5f));
+			Assert.True(MainScene.Until(() => StoryScene.Loaded, 5f));
 			Assert.Equal((1, "Scenario"), (ScenarioEvent.EventNo, ScenarioEvent.EventPrefix));
-			SceneManager.LoadScene(StoryScene.Name, LoadSceneMode.Additive);
-			Assert.True(StoryScene.TapThrough(() => w.Saw(GameEvent.ScenarioFinished), 60f));
+			Assert.True(StoryScene.TapThrough(() => w.Saw(GameEvent.WaitTap), 60f));
+			Assert.Equal(new[] { GameEvent.ScenarioFinished, GameEvent.WaitTap }, w.Events);
+			Host.Frame();
+			Assert.False(StoryScene.Loaded);
 
 			ScenarioEvent.EventPrefix = "";
 			StageTests.Boot(g => g.ScenarioFlag.EventNo = 2);

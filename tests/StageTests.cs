@@ -11,7 +11,7 @@ namespace Tests
 	/// ステージ・必殺技・ボス・ゲームオーバー (example の MainScene で)
 	public class StageTests
 	{
-		/// 新しいセーブで起動 (seed があれば書いて保存し、再起動して読み直す)
+		/// 新しいセーブ (オープニングは見た) で起動 (seed があれば書いて保存し、再起動して読み直す)
 		internal static MainScene.Handles Boot(Action<SaveManager.GameData> seed = null)
 		{
 			Host.Reset();
@@ -19,6 +19,7 @@ namespace Tests
 			var h = MainScene.Build();
 			var save = SaveManager.Instance;
 			save.Game.PlayCount = 1;
+			save.Game.ScenarioFlag.EventNo = 0;
 			if (seed == null) return h;
 			seed(save.Game);
 			save.Save();
@@ -81,11 +82,12 @@ namespace Tests
 		[Theory]
 		[InlineData(0, 1, 0)]
 		[InlineData(1, 0, 1)]
-		public void KillingTheStageBossClearsAndSavesTheNextStage(int stage, int nextStage, int nextRound)
+		public void KillingTheStageBossClearsSavesTheNextStageAndPlaysAnEnding(int stage, int nextStage, int nextRound)
 		{
 			var h = Boot(save =>
 			{
 				save.ProgressStageIndex = stage;
+				save.ScenarioFlag.StageNo = stage + 1;
 				save.ProgressPhaseIndex = 4;
 				save.WeaponList[0].Lv = 30;
 			});
@@ -96,7 +98,9 @@ namespace Tests
 			var save = SaveManager.Instance;
 			Assert.Equal(nextStage, save.Game.ProgressStageIndex);
 			Assert.Equal(nextRound, save.Game.ProgressRound);
-			Assert.True(MainScene.Until(() => w.Saw(GameEvent.StageClearEventFinished), 10f));
+			StoryScene.Register();
+			Assert.True(StoryScene.TapThrough(() => w.Saw(GameEvent.StageClearEventFinished), 60f));
+			Assert.Equal(stage == 1, w.Saw(GameEvent.ScenarioFinished));
 			Host.Reset();
 			MainScene.Build();
 			Assert.Equal(nextStage, SaveManager.Instance.Game.ProgressStageIndex);

@@ -136,6 +136,12 @@ namespace LansaNo.App
             var cullingMask = Camera.main.cullingMask;
             ScenarioEvent.EventNo = save.Game.ScenarioFlag.EventNo;
             ScenarioEvent.EventPrefix = "Scenario";
+            Camera.main.cullingMask = 0;
+            SceneManager.LoadScene("ScenarioEvent", LoadSceneMode.Additive);
+            yield return Singleton<GameController>.Instance.StreamEvent.Where(x => x == GameEvent.ScenarioFinished).First().ToYieldInstruction();
+            SceneManager.UnloadSceneAsync("ScenarioEvent");
+            Camera.main.cullingMask = cullingMask;
+            Singleton<FadeManager>.Instance.BlackIn(1);
 
             save.Game.ScenarioFlag.EventNo = 0;
 
@@ -194,6 +200,8 @@ namespace LansaNo.App
             Camera.main.cullingMask = 0;
 
             Singleton<FadeManager>.Instance.BlackIn(0.5f);
+            SceneManager.LoadScene("ScenarioEvent", LoadSceneMode.Additive);
+            yield return Singleton<GameController>.Instance.StreamEvent.Where(x => x == GameEvent.ScenarioFinished).First().ToYieldInstruction();
             Debug.Log("Here");
             try{
                 SceneManager.UnloadSceneAsync("ScenarioEvent");
