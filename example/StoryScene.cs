@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UniRx;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using LansaNo.App;
 using LansaNo.App.Scenario;
