@@ -60,6 +60,40 @@ namespace Tests
 		}
 
 		[Fact]
+		public void FromAMidPhaseHitsScoreInStepsUpToItsSkipScore()
+		{
+			var h = Boot(save => save.ProgressPhaseIndex = 4);
+			var w = Play(h);
+			var skip = h.LevelDesign.LevelDesign[0].PhaseList[4].Skip.Score;
+			var step = skip / h.Game.PhaseSkipScoreCorrectionNum;
+			GameController.Instance.AddScore(skip - step / 2);
+			Assert.Equal(new CustomInteger(step), w.Score);
+			while (w.Score < skip) GameController.Instance.AddScore(1);
+			Assert.Equal(new CustomInteger(skip), w.Score);
+		}
+
+		[Fact]
+		public void ABossActionOnItsVitalityStartsPastAnActionWithNoCondition()
+		{
+			Boot();
+			Host.Frame();
+			var go = new GameObject("Boss");
+			var director = go.AddComponent<LansaNo.App.Action.ActionDirector>();
+			go.AddComponent<LansaNo.App.Action.ActionIdol>().SetData(new LansaNo.App.Action.ActionDefaultData { ActionConditionData = new LansaNo.App.Action.ActionConditionData() });
+			go.AddComponent<LansaNo.App.Action.ActionIdol>().SetData(new LansaNo.App.Action.ActionDefaultData());
+			go.AddComponent<LansaNo.App.Action.ActionLine>().SetData(new LansaNo.App.Action.ActionLineData
+			{
+				ActionConditionData = new LansaNo.App.Action.ActionConditionData { Type = LansaNo.App.Action.ActionConditionData.StartType.VitalityRate, Value = 0.5f },
+			});
+			director.StartAction();
+			Host.Frame();
+			Assert.Equal(Vector3.zero, go.transform.position);
+			GameController.Instance.SetBossVitalityRate(1, 0.4f);
+			Host.Frame();
+			Assert.True(go.transform.position.x > 0f);
+		}
+
+		[Fact]
 		public void GaugeFillsThenSpecialAttackFinishes()
 		{
 			var h = Boot();
@@ -77,6 +111,21 @@ namespace Tests
 			Assert.True(w.Saw(GameEvent.SpecialAttack));
 			Assert.Equal(0f, w.Gauge);
 			Assert.True(MainScene.Until(() => w.Saw(GameEvent.SpecialAttackFinished), 3f, () => StageRun.Aim(h)));
+		}
+
+		[Fact]
+		public void AFreedEnemyLeavesNoGunCopyInThePool()
+		{
+			var h = Boot();
+			Host.Frame();
+			var formation = UnityEngine.Object.Instantiate(h.Prefabs["ZigZag"]);
+			var gun = formation.transform.Find("Gun").gameObject;
+			UnityEngine.Object.DestroyImmediate(gun.GetComponent<LansaNo.App.Action.GenerateDirector>());
+			gun.AddComponent<LansaNo.App.Action.ShooterInvoker>();
+			Host.Seconds(15f);
+			var freed = GameObject.FindGameObjectWithTag("Pooler/Enemy").GetComponentsInChildren<UnitEnemyBase>(true).Where(e => !e.gameObject.activeSelf).ToList();
+			Assert.NotEmpty(freed);
+			Assert.All(freed, e => Assert.Null(e.GetComponentInChildren<LansaNo.App.Action.Shooter>(true)));
 		}
 
 		[Theory]

@@ -22,7 +22,7 @@ namespace LansaNo.App.Action
                 if (data.Speed.IsDeceleration && timer >= data.Speed.UntilDecelerationSec && timer <= secDeceleration)
                 {
                     timer = Mathf.Min(timer, secDeceleration);
-                    speed = Mathf.Lerp(data.Speed.Speed, data.Speed.MinimumSpeed, timer / secDeceleration);
+                    speed = Mathf.Lerp(data.Speed.Speed, data.Speed.MinimumSpeed, Mathf.InverseLerp(data.Speed.UntilDecelerationSec, secDeceleration, timer));
                 }
             };
         }

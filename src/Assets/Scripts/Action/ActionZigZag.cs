@@ -53,7 +53,7 @@ namespace LansaNo.App.Action
                     {
                         zigzag = data.ZigZagList[index];
                         rad = zigzag.Angle * Mathf.Deg2Rad;
-                        dir = new Vector2(Mathf.Cos(rad), Mathf.Sin(rad));
+                        dir = transform.rotation * new Vector2(Mathf.Cos(rad), Mathf.Sin(rad));
                         speed = zigzag.Speed;
                     }
                 }

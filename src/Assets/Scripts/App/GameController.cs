@@ -236,7 +236,7 @@ namespace LansaNo.App {
 		//---------------------------------------------------------
 		public void AddScore(CustomInteger score) {
 			if (_StreamScore.Value + score < _PhaseSkipScore) {
-				score = CustomInteger.Min(_PhaseSkipScore - score, _PhaseSkipScore / _Asset.PhaseSkipScoreCorrectionNum);
+				score = CustomInteger.Min(_PhaseSkipScore - _StreamScore.Value, _PhaseSkipScore / _Asset.PhaseSkipScoreCorrectionNum);
 			}
 			_StreamScore.Value += score;
 		}

@@ -80,6 +80,7 @@ namespace LansaNo.App
                 go?.GetComponent<IPooler>()?.Activation(() =>
                 {
                     shooter?.GetComponent<IActionDirector>()?.DeadAction();
+                    if (shooter != null && shooter.GetComponent<IActionDirector>() == null) Destroy(shooter.gameObject);
                     pooler.Free(go);
                 });
             });

@@ -50,6 +50,7 @@ namespace LansaNo.App
             _Dir = _ShellParam.Direction;
             _Life = 0f;
             _SpeedTimer = 0f;
+            _HitIDs.Clear();
 
             _Vitality = _ShellParam.Damage;
             _Rigid.simulated = true;

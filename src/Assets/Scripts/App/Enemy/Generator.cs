@@ -122,6 +122,7 @@ namespace LansaNo.App.Action
                 {
                     --emNum;
                     shooter?.GetComponent<IActionDirector>()?.DeadAction();
+                    if (shooter != null && shooter.GetComponent<IActionDirector>() == null) Destroy(shooter);
                     go.transform.position = Vector3.zero;
                     go.transform.rotation = Quaternion.identity;
                     _Pooler.Free(go);

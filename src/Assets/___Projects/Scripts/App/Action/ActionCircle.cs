@@ -76,7 +76,7 @@ namespace LansaNo.App.Action
 				if( circleData.Speed.IsDeceleration && timerSpeed >= circleData.Speed.UntilDecelerationSec && timerSpeed <= secDeceleration )
 				{
 					timerSpeed = Mathf.Min( timerSpeed, secDeceleration );
-					speed = Mathf.Lerp( circleData.Speed.Speed, circleData.Speed.MinimumSpeed, timerSpeed / secDeceleration );
+					speed = Mathf.Lerp( circleData.Speed.Speed, circleData.Speed.MinimumSpeed, Mathf.InverseLerp( circleData.Speed.UntilDecelerationSec, secDeceleration, timerSpeed ) );
 				}
 
 				// 向きを変える

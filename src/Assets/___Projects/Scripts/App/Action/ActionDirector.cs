@@ -70,7 +70,7 @@ namespace LansaNo.App.Action
 							return new { 
 								Data = data, 
 								Condition = data.Action.GetConditionData(), };
-						} ).Where( data => data.Condition.Type == ActionConditionData.StartType.VitalityRate )
+						} ).Where( data => data.Condition?.Type == ActionConditionData.StartType.VitalityRate )
 						.Where( data => rate <= data.Condition.Value )
 						.Select( data => data.Data )
 						.FirstOrDefault();

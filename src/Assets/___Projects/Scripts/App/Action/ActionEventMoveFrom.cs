@@ -7,7 +7,7 @@ namespace LansaNo.App.Action
 	//===========================
 	public class ActionEventMoveFrom : ActionEventBase
 	{
-		Vector2 _DefaultPos;
+		Vector3 _DefaultPos;
 
 		[SerializeField] Vector2 _Offset = Vector2.zero;
 		[SerializeField] float _AppearSec = 0.3f;

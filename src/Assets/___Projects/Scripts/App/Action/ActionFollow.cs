@@ -27,7 +27,7 @@ namespace LansaNo.App.Action
 				var pos = _Parent.position + offset;
 				var vec = pos - transform.position;
 
-				transform.position += vec.normalized * _Speed * Time.deltaTime;
+				transform.position += vec.normalized * Mathf.Min( _Speed * Time.deltaTime, vec.magnitude );
 			};
 		}
 
