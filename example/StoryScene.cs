@@ -137,7 +137,8 @@ public static class StoryScene
 		Console.WriteLine("== result: Eventer's retry events");
 		Until(() => h.GameOverDecide.interactable, 10f);
 		Click(h.GameOverDecide);
-		Step($"ui events {string.Join(", ", ui)}", Until(() => ui.Contains(UIEvent.ResultEventEnd), 5f));
+		var ended = Until(() => ui.Contains(UIEvent.ResultEventEnd), 5f);
+		Step($"ui events {string.Join(", ", ui)}", ended);
 		Host.Seconds(3f);
 		Click(h.ResultDecide);
 		w.Events.Clear();

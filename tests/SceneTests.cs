@@ -146,6 +146,12 @@ namespace Tests
 			Assert.Equal(1, share.Completed);
 			Assert.Contains($"[Twitter] tweet \"hi\" image file://{dir}/images/share.png", log);
 			Assert.Contains($"saveImage({dir}/save.png)", log);
+
+			// 次のシーンのシェア画面も画像パスを持つ
+			Host.Reset();
+			share = OtherRuns.Sharer();
+			share.Share("again");
+			Assert.True(MainScene.Until(() => share.Completed > 0, 2f));
 		}
 
 		[Fact]

@@ -66,6 +66,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void BgmWithNoFadeOnASlotStillFadingOutKeepsPlaying()
+		{
+			_Sound.PlayBgm(SoundManager.Bgm.Menu, 1f);
+			Host.Seconds(1.1f);
+			_Sound.PlayBgm(SoundManager.Bgm.FirstHalf, 1f);
+			Host.Seconds(0.3f);
+			_Sound.PlayBgm(SoundManager.Bgm.LatterHalf, 0f);
+			Host.Seconds(1.1f);
+			Assert.False(_Bgm[0].isPlaying);
+			Assert.True(_Bgm[2].isPlaying);
+			Assert.Equal(1f, _Bgm[2].volume);
+		}
+
+		[Fact]
 		public void SeSlotsAndTheSoundSetting()
 		{
 			// UIBase は 0:決定 1:閉じる を直接鳴らす

@@ -10,6 +10,11 @@ namespace LansaNo.Ad
 		/// </summary>
 		private static AdBase _Instance = null;
 
+		/// <summary>
+		/// 表示中か.
+		/// </summary>
+		public static new bool IsShow { get { return _Instance != null && _Instance.IsShow; } }
+
 		public static new void Show()
 		{
 			if (_Instance != null) _Instance.ShowBase();

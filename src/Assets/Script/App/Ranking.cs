@@ -62,7 +62,6 @@ namespace LansaNo.App
 				}
 			}
 
-			_RankingList.Clear();
 			_IsFetching = true;
 			_FetchTime = UnityEngine.Time.realtimeSinceStartup;
 
@@ -74,6 +73,7 @@ namespace LansaNo.App
 				_IsFetching = false;
 				if (e == null)
 				{
+					_RankingList.Clear();
 					foreach (var obj in objList)
 					{
 						var data = new RankingData();
@@ -141,6 +141,7 @@ namespace LansaNo.App
 						_NCMBObject = objs.Count > 0 ? objs[0] : null;
 						SaveAsync();
 					}
+					else { failure?.Invoke(); }
 				});
 			}
 		}

@@ -48,11 +48,11 @@ namespace LansaNo.Core
 		/// <summary>更新</summary>
 		virtual protected void Start()
 		{
+			_SharePath = Utility.Utility.GetPath(Path);
+
 			if( !_IsInit )
 			{
 				_IsInit = true;
-
-				_SharePath = Utility.Utility.GetPath(Path);
 
 				TwitterKit.Unity.Twitter.Init();
 			}
@@ -158,6 +158,8 @@ namespace LansaNo.Core
 			// ファイルへ書き出す
 			byte[] fileData = tex2D.EncodeToPNG();
 			File.WriteAllBytes(_SharePath, fileData);
+			Destroy(tex2D);
+			Destroy(renderTex);
 
 			if( cb != null )
 			{

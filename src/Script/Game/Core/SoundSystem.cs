@@ -217,6 +217,7 @@ namespace LansaNo.Core
 			else
 			{
 				source.volume = _DefaultBgmVolume * _BgmConfigVolume;
+				bgmData.VolFade = VolumeFade.None;
 			}
 		}
 		/// <summary>BGM停止</summary>

@@ -127,7 +127,8 @@ public static class Utility
 		IpInfo info = new IpInfo();
 		try
 		{
-			string jsonstring = new System.Net.WebClient().DownloadString(IpApiUrl);
+			string jsonstring;
+			using (var client = new System.Net.WebClient()) jsonstring = client.DownloadString(IpApiUrl);
 			info = JsonUtility.FromJson<IpInfo>(jsonstring);
 		}
 		catch (Exception)
