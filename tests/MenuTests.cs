@@ -59,6 +59,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void EqualAtkKeepTheirOrderInTheAtkSortAndStrongest()
+		{
+			Boot();
+			Own((99, 1), (100, 1), (103, 1));
+			Open("Enhancement");
+			Tap(Btn(M.Enhancement, "ButtonStrongest"));
+			Tap(Btn(M.Enhancement, "ButtonEquip"));
+			Tap(Btn(M.Equipment, "SortAtk"));
+			var cells = M.Equipment.gameObject.FindObject("Content").GetComponentsInChildren<Button>().ToList();
+			Assert.Equal(new[] { 100, 103, 99, 98 }.Select(Cell), cells);
+			Tap(Btn(M.Equipment, "ButtonClose"));
+			Tap(Btn(M.Enhancement, "ButtonClose"));
+			Assert.Equal(new[] { 100, 103, 99 }, Save.EquipWeaponNo);
+		}
+
+		[Fact]
 		public void EnhanceTapBuysOneLvForNextCostOrNothingWithTooFewCoinsAndBothAreSaved()
 		{
 			Boot();

@@ -128,6 +128,26 @@ namespace Tests
 			Assert.All(freed, e => Assert.Null(e.GetComponentInChildren<LansaNo.App.Action.Shooter>(true)));
 		}
 
+		[Fact]
+		public void GaugeViewsLetGoOfTheGaugeWhenDestroyed()
+		{
+			Boot();
+			Host.Frame();
+			var gauge = UnityEngine.Object.FindObjectOfType<LansaNo.App.View.WeaponGauge>().GetComponent<UnityEngine.UI.Image>();
+			var full = UnityEngine.Object.FindObjectOfType<LansaNo.App.View.WeaponGaugeFull>().GetComponent<UnityEngine.UI.Image>();
+			var text = UnityEngine.Object.FindObjectOfType<LansaNo.App.View.WeaponGaugeText>().GetComponent<UnityEngine.UI.Text>();
+			var anim = UnityEngine.Object.FindObjectOfType<LansaNo.App.View.WeaponGaugeTextAnim>().GetComponent<UnityEngine.UI.Text>();
+			UnityEngine.Object.Destroy(gauge.gameObject);
+			UnityEngine.Object.Destroy(full.gameObject);
+			Host.Frame();
+			GameController.Instance.WeaponGauge = 1f;
+			Host.Frame();
+			Assert.Equal(0f, gauge.fillAmount);
+			Assert.Equal(0f, full.color.a);
+			Assert.Equal(new[] { "0", "0" }, new[] { text.text, anim.text });
+			Assert.Equal(0f, anim.color.a);
+		}
+
 		[Theory]
 		[InlineData(0, 1, 0)]
 		[InlineData(1, 0, 1)]

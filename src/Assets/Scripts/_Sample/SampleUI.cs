@@ -24,7 +24,7 @@ public class SampleUI : LansaNo.Utility.ActionBase, IObservableScore {
 		int score = 0;
 		Observable.Interval(System.TimeSpan.FromSeconds(1)).Subscribe(_ => {
 			_SubjectScore.OnNext(score++); 
-		});
+		}).AddTo(gameObject);
 	}
 
 	public System.IObservable<int> GetSubject() {

@@ -31,13 +31,13 @@ namespace LansaNo.App.View
 				.Subscribe(_ =>
 					{
 						btn.interactable = true;
-					});
+					}).AddTo(gameObject);
 			
 			game.StreamWeaponGauge.Where(v => v < 1f)
 				.Subscribe(_ =>
 					{
 						btn.interactable = false;
-					});
+					}).AddTo(gameObject);
 			
 			var g = gameObject.GetButton();
 			if (g == null)

@@ -18,7 +18,7 @@ namespace LansaNo.App.View
             GameController.StreamWeaponGauge.Subscribe(v => 
             {
                 img.fillAmount = v;
-            });
+            }).AddTo(gameObject);
         }                
 	}
 }

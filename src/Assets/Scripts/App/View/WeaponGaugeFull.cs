@@ -18,14 +18,14 @@ namespace LansaNo.App.View
             {
                 //alpha
                 img.SetColorA(0.0f);
-            });
+            }).AddTo(gameObject);
             gameController.StreamWeaponGauge
                 .Where(v => v >= 1.0f)
                 .Subscribe(_ =>
             {
                 //alpha
                 img.SetColorA(1.0f);
-            });
+            }).AddTo(gameObject);
         }
 
 	}

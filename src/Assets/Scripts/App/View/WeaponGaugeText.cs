@@ -19,7 +19,7 @@ namespace LansaNo.App.View
             {
                 txt.text = string.Format("{0}", Mathf.CeilToInt(v * 100.0f));
                 rect.SetAnchoredPositionX(v < 1.0f ? defaultPosX : 0.0f);                
-            });
+            }).AddTo(gameObject);
         }
     }
 

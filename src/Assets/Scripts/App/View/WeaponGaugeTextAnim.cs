@@ -25,7 +25,7 @@ namespace LansaNo.App.View
 			gameController.StreamWeaponGauge.Subscribe(v =>
             {
                 txt.text = string.Format("{0}", Mathf.CeilToInt(v * 100.0f));
-            });
+            }).AddTo(gameObject);
 			gameController.StreamWeaponGauge
 				.Where(v => v < 1.0f)
                 .Subscribe(_=> 
@@ -36,7 +36,7 @@ namespace LansaNo.App.View
 				LeanTween.cancel(_UniqueId);
 				LeanTween.cancel(rect);
 				_UniqueId = -1;
-			});
+			}).AddTo(gameObject);
 
 			gameController.StreamWeaponGauge
 				.Where(v => v >= 1.0f)
@@ -54,7 +54,7 @@ namespace LansaNo.App.View
 				//scale
 				LeanTween.scale(rect, Vector3.one * 1.5f, _AnimSec)
 					.setLoopCount(999);
-			});
+			}).AddTo(gameObject);
 		}
 	}
 

@@ -115,7 +115,7 @@ namespace LansaNo.App.View
             var listIndex = new List<int>();
 
             weaponList.ForEach(x => listIndex.Add(weaponList.IndexOf(x)));
-            listIndex.Sort((a, b) => weaponList[b].Dps != weaponList[a].Dps ? (weaponList[b].Dps - weaponList[a].Dps > 0 ? 1 : -1) : (weaponList[b].Lv - weaponList[a].Lv > 0 ? 1 : -1));
+            listIndex.Sort((a, b) => weaponList[b].Dps != weaponList[a].Dps ? (weaponList[b].Dps - weaponList[a].Dps > 0 ? 1 : -1) : weaponList[b].Lv.CompareTo(weaponList[a].Lv));
 
             var equipCount = GetComponentsInChildren<IEquipmentSlot>(true).Length;
 

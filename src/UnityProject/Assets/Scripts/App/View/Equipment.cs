@@ -110,7 +110,7 @@ namespace LansaNo.App.View
                     break;
                 case SortType.Atk:
                     var listDps = listIndex.ToList();
-                    listDps.Sort((a, b) => _WeaponList[b].Dps != _WeaponList[a].Dps ? (_WeaponList[b].Dps - _WeaponList[a].Dps > 0 ? 1 : -1) : (_WeaponList[b].Lv - _WeaponList[a].Lv > 0 ? 1 : -1));
+                    listDps.Sort((a, b) => _WeaponList[b].Dps != _WeaponList[a].Dps ? (_WeaponList[b].Dps - _WeaponList[a].Dps > 0 ? 1 : -1) : _WeaponList[b].Lv.CompareTo(_WeaponList[a].Lv));
                     listIndex = listDps.ToArray();
                     break;
                 case SortType.Rarity:
