@@ -79,8 +79,9 @@ namespace LansaNo.App
 
                 go?.GetComponent<IPooler>()?.Activation(() =>
                 {
-                    shooter?.GetComponent<IActionDirector>()?.DeadAction();
-                    if (shooter != null && shooter.GetComponent<IActionDirector>() == null) Destroy(shooter.gameObject);
+                    var director = shooter?.GetComponent<IActionDirector>();
+                    director?.DeadAction();
+                    if (shooter != null && director == null) Destroy(shooter.gameObject);
                     pooler.Free(go);
                 });
             });

@@ -121,8 +121,9 @@ namespace LansaNo.App.Action
                 go?.GetComponent<IPooler>()?.Activation(() =>
                 {
                     --emNum;
-                    shooter?.GetComponent<IActionDirector>()?.DeadAction();
-                    if (shooter != null && shooter.GetComponent<IActionDirector>() == null) Destroy(shooter);
+                    var director = shooter?.GetComponent<IActionDirector>();
+                    director?.DeadAction();
+                    if (shooter != null && director == null) Destroy(shooter);
                     go.transform.position = Vector3.zero;
                     go.transform.rotation = Quaternion.identity;
                     _Pooler.Free(go);
