@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using LansaNo.App;
+using LansaNo.App.Action;
 using UnityEngine;
 using Xunit;
 
@@ -78,12 +79,12 @@ namespace Tests
 			Boot();
 			Host.Frame();
 			var go = new GameObject("Boss");
-			var director = go.AddComponent<LansaNo.App.Action.ActionDirector>();
-			go.AddComponent<LansaNo.App.Action.ActionIdol>().SetData(new LansaNo.App.Action.ActionDefaultData { ActionConditionData = new LansaNo.App.Action.ActionConditionData() });
-			go.AddComponent<LansaNo.App.Action.ActionIdol>().SetData(new LansaNo.App.Action.ActionDefaultData());
-			go.AddComponent<LansaNo.App.Action.ActionLine>().SetData(new LansaNo.App.Action.ActionLineData
+			var director = go.AddComponent<ActionDirector>();
+			go.AddComponent<ActionIdol>().SetData(new ActionDefaultData { ActionConditionData = new ActionConditionData() });
+			go.AddComponent<ActionIdol>().SetData(new ActionDefaultData());
+			go.AddComponent<ActionLine>().SetData(new ActionLineData
 			{
-				ActionConditionData = new LansaNo.App.Action.ActionConditionData { Type = LansaNo.App.Action.ActionConditionData.StartType.VitalityRate, Value = 0.5f },
+				ActionConditionData = new ActionConditionData { Type = ActionConditionData.StartType.VitalityRate, Value = 0.5f },
 			});
 			director.StartAction();
 			Host.Frame();
@@ -120,12 +121,12 @@ namespace Tests
 			Host.Frame();
 			var formation = UnityEngine.Object.Instantiate(h.Prefabs["ZigZag"]);
 			var gun = formation.transform.Find("Gun").gameObject;
-			UnityEngine.Object.DestroyImmediate(gun.GetComponent<LansaNo.App.Action.GenerateDirector>());
-			gun.AddComponent<LansaNo.App.Action.ShooterInvoker>();
+			UnityEngine.Object.DestroyImmediate(gun.GetComponent<GenerateDirector>());
+			gun.AddComponent<ShooterInvoker>();
 			Host.Seconds(15f);
 			var freed = GameObject.FindGameObjectWithTag("Pooler/Enemy").GetComponentsInChildren<UnitEnemyBase>(true).Where(e => !e.gameObject.activeSelf).ToList();
 			Assert.NotEmpty(freed);
-			Assert.All(freed, e => Assert.Null(e.GetComponentInChildren<LansaNo.App.Action.Shooter>(true)));
+			Assert.All(freed, e => Assert.Null(e.GetComponentInChildren<Shooter>(true)));
 		}
 
 		[Fact]
