@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// テキストデータ (src/Assets/Scripts/App/Data/TextData.json)
+	/// テキストデータ (src/App/Data/TextData.json)
 	public class TextDataTests
 	{
 		[Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// 出荷データ (src/Assets/Scripts/App/Data/*.json) で WeaponManager の曲線を確かめる
+	/// 出荷データ (src/App/Data/*.json) で WeaponManager の曲線を確かめる
 	public class WeaponDataTests
 	{
 		public WeaponDataTests()

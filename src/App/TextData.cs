@@ -13,7 +13,7 @@ namespace LansaNo.App
 	public static class TextData
 	{
 		/// <summary>データファイル</summary>
-		const string FilePath = "Assets/Scripts/App/Data/TextData.json";
+		const string FilePath = "App/Data/TextData.json";
 
 		[Serializable]
 		class Text
