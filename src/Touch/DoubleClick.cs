@@ -28,7 +28,7 @@ namespace LansaNo.Touch
 		private void Start()
 		{
 			//マウスクリック開始
-			this.gameObject.UpdateAsObservable()
+			gameObject.UpdateAsObservable()
 				.Where(_ => Input.GetMouseButtonDown(0))
 				.TimeInterval()
 				.Select(t => t.Interval.TotalSeconds)
@@ -40,9 +40,9 @@ namespace LansaNo.Touch
 					//ダブルクリック開始
 					_StreamDoubleClickDown.OnNext(Input.mousePosition);
 				})
-				.AddTo(this.gameObject);
+				.AddTo(gameObject);
 			//マウスクリック終了
-			this.gameObject.UpdateAsObservable()
+			gameObject.UpdateAsObservable()
 				.Where(_ => Input.GetMouseButtonUp(0))
 				.TimeInterval()
 				.Select(t => t.Interval.TotalSeconds)
@@ -54,7 +54,7 @@ namespace LansaNo.Touch
 					//ダブルクリック終了
 					_StreamDoubleClickUp.OnNext(Input.mousePosition);
 				})
-				.AddTo(this.gameObject);
+				.AddTo(gameObject);
 		}
 
 

@@ -32,7 +32,7 @@ namespace LansaNo.Touch
 				.Where(_ => Input.GetMouseButtonDown(0))
 				.Select(_ => Camera.main.ScreenPointToRay(Input.mousePosition))
 				.Select(ray   => Physics2D.Raycast(ray.origin, ray.direction))
-				.Where(hit   => hit.collider?.gameObject == this.gameObject)
+				.Where(hit   => hit.collider?.gameObject == gameObject)
 				.TimeInterval()
 				.Select(t => t.Interval.TotalSeconds)
 				.Buffer(2, 1)
@@ -40,7 +40,7 @@ namespace LansaNo.Touch
 				.Where(list => list.Count > 1 && list[1] <= IntervalSec)
 				.Select(_ => Camera.main.ScreenPointToRay(Input.mousePosition))
 				.Select(ray   => Physics2D.Raycast(ray.origin, ray.direction))
-				.Where(hit   => hit.collider?.gameObject == this.gameObject)
+				.Where(hit   => hit.collider?.gameObject == gameObject)
 				.Do(_ =>
 				{
 					//マウスクリック中のフラグをONに
@@ -51,7 +51,7 @@ namespace LansaNo.Touch
 					//ヒット位置情報送信
 					_StreamDoubleTouchDown.OnNext(hit.point);
 				})
-				.AddTo(this.gameObject)
+				.AddTo(gameObject)
 			;
 
 			//マウスクリック終了
@@ -59,7 +59,7 @@ namespace LansaNo.Touch
 				.Where(_ => Input.GetMouseButtonUp(0))
 				.Select(_ => Camera.main.ScreenPointToRay(Input.mousePosition))
 				.Select(ray   => Physics2D.Raycast(ray.origin, ray.direction))
-				.Where(hit   => hit.collider?.gameObject == this.gameObject)
+				.Where(hit   => hit.collider?.gameObject == gameObject)
 				.TimeInterval()
 				.Select(t => t.Interval.TotalSeconds)
 				.Buffer(2, 1)
@@ -73,13 +73,13 @@ namespace LansaNo.Touch
 				})
 				.Select(_ => Camera.main.ScreenPointToRay(Input.mousePosition))
 				.Select(ray   => Physics2D.Raycast(ray.origin, ray.direction))
-				.Where(hit   => hit.collider?.gameObject == this.gameObject)
+				.Where(hit   => hit.collider?.gameObject == gameObject)
 				.Subscribe(hit =>
 				{
 					//ヒット位置情報送信
 					_StreamDoubleTouchUp.OnNext(hit.point);
 				})
-				.AddTo(this.gameObject);
+				.AddTo(gameObject);
 		}
 
 

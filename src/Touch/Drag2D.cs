@@ -33,7 +33,7 @@ namespace LansaNo.Touch
 				.Where(_ => Input.GetMouseButtonDown(0))
 				.Select(_ => Camera.main.ScreenPointToRay(Input.mousePosition))
 				.Select(ray   => Physics2D.Raycast(ray.origin, ray.direction))
-				.Where(hit   => hit.collider?.gameObject == this.gameObject)
+				.Where(hit   => hit.collider?.gameObject == gameObject)
 				.Do(_ => on = true)
 				.Do(hit => {
 					//初回ドラッグ通知
@@ -64,7 +64,7 @@ namespace LansaNo.Touch
 					//ドラッグ中通知
 					_StreamDrag.OnNext(pos);
 				})
-				.AddTo(this.gameObject);
+				.AddTo(gameObject);
 		}
 
 

@@ -58,7 +58,7 @@ namespace LansaNo.Touch
 					//ドラッグ中通知
 					_StreamDrag.OnNext(Camera.main.ScreenToWorldPoint(GetTouchPosition()));
 				})
-				.AddTo(this.gameObject);
+				.AddTo(gameObject);
 		}
 
 

@@ -45,7 +45,7 @@ namespace LansaNo.Touch
                 .Select(_ => Input.mousePosition);
 
             var end = this.UpdateAsObservable()
-                .TakeUntil(Observable.Timer(TimeSpan.FromSeconds(this.ThresholdSenconds)))
+                .TakeUntil(Observable.Timer(TimeSpan.FromSeconds(ThresholdSenconds)))
                 .Where(_ => Input.GetMouseButtonUp(0))
                 .Select(_ => Input.mousePosition)
                 .Take(1);
@@ -81,22 +81,22 @@ namespace LansaNo.Touch
 
         public IObservable<Unit> OnSwipeLeft()
         {
-            return this._StreamSwipeLeft;
+            return _StreamSwipeLeft;
         }
 
         public IObservable<Unit> OnSwipeRight()
         {
-            return this._StreamSwipeRight;
+            return _StreamSwipeRight;
         }
 
         public IObservable<Unit> OnSwipeDown()
         {
-            return this._StreamSwipeDown;
+            return _StreamSwipeDown;
         }
 
         public IObservable<Unit> OnSwipeUp()
         {
-            return this._StreamSwipeUp;
+            return _StreamSwipeUp;
         }
     }
 }

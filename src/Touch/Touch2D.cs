@@ -18,10 +18,10 @@ namespace LansaNo.Touch
                 .Where(_ => Input.GetMouseButtonDown(0))
                 .Select(_ => Camera.main.ScreenPointToRay(Input.mousePosition))
                 .Select(ray => Physics2D.Raycast(ray.origin, ray.direction))
-                .Where(hit => hit.collider?.gameObject == this.gameObject)
+                .Where(hit => hit.collider?.gameObject == gameObject)
                 .Do(_ => isTouch = true)
                 .Subscribe(hit => _StreamTouchDown.OnNext(hit.point))
-                .AddTo(base.gameObject);
+                .AddTo(gameObject);
 
             this.UpdateAsObservable()
                 .Where(_ => Input.GetMouseButtonUp(0))
@@ -29,9 +29,9 @@ namespace LansaNo.Touch
                 .Do(_ => isTouch = false)
                 .Select(_ => Camera.main.ScreenPointToRay(Input.mousePosition))
                 .Select(ray => Physics2D.Raycast(ray.origin, ray.direction))
-                .Where(hit => hit.collider?.gameObject == this.gameObject)
+                .Where(hit => hit.collider?.gameObject == gameObject)
                 .Subscribe(hit => _StreamTouchUp.OnNext(hit.point))
-                .AddTo(base.gameObject);
+                .AddTo(gameObject);
         }
 
         /// <summary>
