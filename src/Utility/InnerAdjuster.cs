@@ -40,7 +40,7 @@ public class InnerAdjuster : ActionBase
 					{
 						SetupPos.Invoke();
 					})
-					.AddTo(this.gameObject);
+					.AddTo(gameObject);
 			}
 		}
 		
@@ -53,8 +53,8 @@ public class InnerAdjuster : ActionBase
 
 		_Update = () => 
 		{
-			this.transform.SetPositionX(Mathf.Clamp(this.transform.position.x, _MinPos.Value.x + (offset.x), _MaxPos.Value.x - (offset.x)));
-			this.transform.SetPositionY(Mathf.Clamp(this.transform.position.y, _MinPos.Value.y + (offset.y), _MaxPos.Value.y - (offset.y)));
+			transform.SetPositionX(Mathf.Clamp(transform.position.x, _MinPos.Value.x + (offset.x), _MaxPos.Value.x - (offset.x)));
+			transform.SetPositionY(Mathf.Clamp(transform.position.y, _MinPos.Value.y + (offset.y), _MaxPos.Value.y - (offset.y)));
 		};
 	}
 }

@@ -33,7 +33,7 @@ public class ScrollUV : MonoBehaviour
 	void Awake ()
 	{
 		// マテリアルを取得.
-		_Mat = this.GetComponent<MeshRenderer>().material;
+		_Mat = GetComponent<MeshRenderer>().material;
 	}
 
 	// Use this for initialization

@@ -26,7 +26,7 @@ public class Splash : MonoBehaviour
 
 	void Awake()
 	{
-		UnityEngine.Object.DontDestroyOnLoad(this.gameObject);
+		UnityEngine.Object.DontDestroyOnLoad(gameObject);
 		_BuildIndex = SceneManager.GetActiveScene().buildIndex;
 	}
 
@@ -43,7 +43,7 @@ public class Splash : MonoBehaviour
 			_BuildIndex = SceneManager.GetActiveScene().buildIndex;
 			LeanTween.alpha(_Splash, 0f, _FadeSec).setOnComplete(() =>
 			{
-				UnityEngine.Object.Destroy(this.gameObject);
+				UnityEngine.Object.Destroy(gameObject);
 			});
 		}
 	}

@@ -20,13 +20,13 @@ public class TextAdjuster : MonoBehaviour
 
 	void Start()
 	{
-		var rect = this.gameObject.GetRectTransform();
-		var text = this.gameObject.GetText();
+		var rect = gameObject.GetRectTransform();
+		var text = gameObject.GetText();
 
 		var fontSize = text.fontSize;
 		var tmpText = text.text;
 
-		this.gameObject.LateUpdateAsObservable()
+		gameObject.LateUpdateAsObservable()
 			.Subscribe(_ =>
 			{
 				var sizeDelta = rect.sizeDelta;
@@ -34,7 +34,7 @@ public class TextAdjuster : MonoBehaviour
 				rect.sizeDelta = sizeDelta;
 			});
 
-		this.gameObject.UpdateAsObservable()
+		gameObject.UpdateAsObservable()
 			.Where(_ => _IsLimitWidth)
 			.Where(x => !tmpText.Equals(text.text))
 			.Subscribe(_ =>

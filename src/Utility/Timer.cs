@@ -43,7 +43,7 @@ public class Timer : MonoBehaviour
 
 			if(_IsDestroyGo)
 			{
-				UnityEngine.Object.Destroy(this.gameObject);
+				UnityEngine.Object.Destroy(gameObject);
 			}
 			else
 			{
