@@ -17,7 +17,7 @@ public class Timer : MonoBehaviour
 	private float _Timer;
 
 	/// <summary>コールバック用.</summary>
-	private UnityEngine.Events.UnityAction _Callback;
+	private UnityAction _Callback;
 
 	/// <summary>ゲームオブジェクト破棄フラグ.</summary>
 	private bool _IsDestroyGo;
@@ -55,7 +55,7 @@ public class Timer : MonoBehaviour
 	//--------------------
 	// タイマーセット.
 	//--------------------
-	public void Call(float sec, UnityEngine.Events.UnityAction cb, bool isDestroyGo)
+	public void Call(float sec, UnityAction cb, bool isDestroyGo)
 	{
 		_Timer = sec;
 		_Callback = cb;
@@ -69,7 +69,7 @@ public class Timer : MonoBehaviour
 	/// コールバックを登録する
 	/// </summary>
 	/// <param name="sec"></param>
-	public static void Set(float sec, UnityEngine.Events.UnityAction cb)
+	public static void Set(float sec, UnityAction cb)
 	{
 		Timer timer = new GameObject().AddComponent<Timer>();
 		timer.Call(sec, cb, true);
@@ -82,7 +82,7 @@ public class Timer : MonoBehaviour
 	/// コールバックを登録する
 	/// </summary>
 	/// <param name="sec"></param>
-	public static void Set(GameObject go, float sec, UnityEngine.Events.UnityAction cb)
+	public static void Set(GameObject go, float sec, UnityAction cb)
 	{
 		go.AddComponent<Timer>().Call(sec, cb, false);
 	}
