@@ -34,7 +34,7 @@ public class Pooler
 		for( int i = 0 ; i < num ; i++ )
 		{
 			// 生成
-			var go = UnityEngine.Object.Instantiate( _Original ) as GameObject;
+			var go = UnityEngine.Object.Instantiate( _Original );
 
 			// 親を設定
 			go.transform.SetParent( _Parent , false );
@@ -64,7 +64,7 @@ public class Pooler
 			//　無ければ、新たに生成する.
 			if(!noCreate)
 			{
-				ret = UnityEngine.Object.Instantiate( _Original ) as GameObject;
+				ret = UnityEngine.Object.Instantiate( _Original );
 				ret.transform.SetParent( _Parent , false );
 			}
 		}
