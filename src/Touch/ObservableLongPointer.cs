@@ -24,7 +24,7 @@ namespace LansaNo.Touch
 
         private void Update()
         {
-            if (_RaiseTime.HasValue && _RaiseTime.HasValue && _RaiseTime <= Time.realtimeSinceStartup)
+            if (_RaiseTime.HasValue && _RaiseTime <= Time.realtimeSinceStartup)
             {
                 _IsSendEvent = true;
 
