@@ -29,7 +29,7 @@ namespace LansaNo.Ad
 		/// <param name="instance">Instance.</param>
 		protected override void SetInstance(AdBase instance)
 		{
-			AdBanner._Instance = instance;
+			_Instance = instance;
 		}
 
 		/// <summary>

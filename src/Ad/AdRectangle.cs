@@ -32,7 +32,7 @@ namespace LansaNo.Ad
 
 		protected override void SetInstance(AdBase instance)
 		{
-			AdRectangle._Instance = instance;
+			_Instance = instance;
 		}
 
 		protected override IronSourceBannerSize GetSize()
