@@ -61,7 +61,7 @@ namespace LansaNo.App.View
                     });
             longTap.OnObservableTap()
                 .Where(_ => App.Tutorial.TutorialManager.IsTutorial)
-                .Where(_ => _WeaponNo == 98)
+                .Where(_ => _WeaponNo == TutorialWeapon.FirstWeaponNo)
                 .Where(_ => _EquipData.WeaponParameter.Lv < 10)
                 .Subscribe(_ =>
                     {

@@ -270,9 +270,9 @@ namespace LansaNo.App.View
         private WeaponData Get(List<WeaponData> weaponList)
         {
             var save = SaveManager.Instance;
-            if (!save.Game.WeaponList.Any(x => x.No == 100))
+            if (!save.Game.WeaponList.Any(x => x.No == TutorialWeapon.GachaFirstWeaponNo))
             {
-                return weaponList.FirstOrDefault(x => x.No == 100);
+                return weaponList.FirstOrDefault(x => x.No == TutorialWeapon.GachaFirstWeaponNo);
             }
 
             var probability = _DataGacha.Probability;
