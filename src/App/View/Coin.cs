@@ -11,7 +11,7 @@ public class Coin : MonoBehaviour
 {
 	void Awake()
 	{
-		var text = this.gameObject.GetText();
+		var text = gameObject.GetText();
 
 		var gc = Singleton<GameController>.Instance;
 

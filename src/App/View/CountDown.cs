@@ -11,7 +11,7 @@ public class CountDown : MonoBehaviour
 {
 	void Awake()
 	{
-		var text = this.gameObject.GetText();
+		var text = gameObject.GetText();
 
 		var obf = GetComponent<IObservablePropFloat>();
 		if(obf == null) { return; }

@@ -20,7 +20,7 @@ public class DamageShake : MonoBehaviour
 
 	void Start()
 	{
-		var rect = this.gameObject.GetRectTransform();
+		var rect = gameObject.GetRectTransform();
 
 		var gc = Singleton<GameController>.Instance;
 		var initPos = rect.anchoredPosition;
