@@ -59,7 +59,7 @@ namespace LansaNo.App.View
 			public Transform Parent { get; set; }
 		}
 		
-		public System.IObservable<WeaponParameter> StreamWeapon { get { return _StreamWeapon; } }
+		public IObservable<WeaponParameter> StreamWeapon { get { return _StreamWeapon; } }
 		
 		private void Start()
 		{
