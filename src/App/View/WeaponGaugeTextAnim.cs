@@ -43,13 +43,12 @@ namespace LansaNo.App.View
                 .Subscribe(_ =>
 			{
 				//bump
-				var uniqueId = LeanTween.value(1.0f, 0.0f, _AnimSec)
+				_UniqueId = LeanTween.value(1.0f, 0.0f, _AnimSec)
 					.setOnUpdate((v) =>
 					{
 						txt.SetColorA(v);
 					})
-					.setLoopCount(999);
-				_UniqueId = uniqueId.uniqueId;
+					.setLoopCount(999).uniqueId;
 
 				//scale
 				LeanTween.scale(rect, Vector3.one * 1.5f, _AnimSec)
