@@ -14,8 +14,8 @@ namespace LansaNo.App.View
 		void Start()
 		{
             var img = gameObject.GetImage();
-            var GameController = Singleton<GameController>.Instance;
-            GameController.StreamWeaponGauge.Subscribe(v => 
+            var gameController = Singleton<GameController>.Instance;
+            gameController.StreamWeaponGauge.Subscribe(v => 
             {
                 img.fillAmount = v;
             }).AddTo(gameObject);
