@@ -9,7 +9,7 @@ public class ActionAdjustDir : LansaNo.Utility.ActionBase, IActionEnemy {
 
 	public void StartAction() {
 		// 複数的生成ならやらない
-		if(this.GetComponent<EnemyProvider>().IsDivisionType) return;
+		if(GetComponent<EnemyProvider>().IsDivisionType) return;
 		// 回転するならやらない
 		if(GetComponent<ActionCircle>()) return;
 		

@@ -15,7 +15,7 @@ namespace LansaNo.App.Action
 		public ActionSpeedData Speed = new ActionSpeedData();
 
 		//----------------------------
-		public ActionCurveData Clone() { return (ActionCurveData)base.MemberwiseClone(); }
+		public ActionCurveData Clone() { return (ActionCurveData)MemberwiseClone(); }
 	}
 
 	//===========================
@@ -45,7 +45,7 @@ namespace LansaNo.App.Action
 			_Update = () => 
 			{ 
 				dir += addDir * data.Rate * Time.deltaTime;
-				this.transform.position += dir.normalized * speed * Time.deltaTime;
+				transform.position += dir.normalized * speed * Time.deltaTime;
 
 				// 加速度
 				timer += Time.deltaTime;

@@ -29,6 +29,6 @@ namespace LansaNo.App.Action
 		public float AngleRange = 0f;
 
 		//----------------------------
-		public ActionLineData Clone() { return (ActionLineData)base.MemberwiseClone(); }
+		public ActionLineData Clone() { return (ActionLineData)MemberwiseClone(); }
 	}
 }

@@ -14,7 +14,7 @@ namespace LansaNo.App.Action
 
         private void Awake()
         {
-            _Body = this.transform.Find("Body")?.gameObject ?? gameObject;
+            _Body = transform.Find("Body")?.gameObject ?? gameObject;
             _DefaultScale = _Body.transform.localScale;
         }
 

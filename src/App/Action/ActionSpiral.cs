@@ -19,7 +19,7 @@ namespace LansaNo.App.Action
         protected override void StartAction(ActionDataBase dataBase)
         {
             var data = dataBase as ActionSpiralData;
-            var basePos = this.transform.position;
+            var basePos = transform.position;
             var timer = 0f;
             var speed = data.Speed.Speed;
             var distance = 0f;
@@ -32,7 +32,7 @@ namespace LansaNo.App.Action
                 per = Mathf.Repeat(per, 1f) + data.StartPos;
                 var rad = 360f * per * Mathf.Deg2Rad;
                 var pos = new Vector3(distance * Mathf.Cos(rad), distance * Mathf.Sin(rad), 0f);
-                this.transform.position = basePos + pos;
+                transform.position = basePos + pos;
             };
         }
     }

@@ -80,7 +80,7 @@ namespace LansaNo.App.Action
                     SetNothing();
                     if(_DirectorType == DirectorType.Dead)
                     {
-                        DestroyImmediate(base.gameObject);
+                        DestroyImmediate(gameObject);
                     }
                 }
             };
@@ -89,14 +89,14 @@ namespace LansaNo.App.Action
         public void DeadAction()
         {
             var enemy = GetComponentInParent<EnemyProvider>();
-            if(_DirectorType == DirectorType.Dead && !IsOuterScreen() && base.gameObject.activeSelf && enemy.IsDead)
+            if(_DirectorType == DirectorType.Dead && !IsOuterScreen() && gameObject.activeSelf && enemy.IsDead)
             {
                 transform.SetParent(null);
                 StartOrder();
             }
             else
             {
-                DestroyImmediate(base.gameObject);
+                DestroyImmediate(gameObject);
             }
         }
     }

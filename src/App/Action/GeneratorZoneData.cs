@@ -29,7 +29,7 @@ namespace LansaNo.App.Action
 			//-------------------------------
 			// 生成範囲
 			//
-			Vector2 range = new Vector2(UnityEngine.Random.Range(0.0f, this.Size.x), UnityEngine.Random.Range(-this.Size.y * 0.5f, this.Size.y * 0.5f));
+			Vector2 range = new Vector2(UnityEngine.Random.Range(0.0f, Size.x), UnityEngine.Random.Range(-Size.y * 0.5f, Size.y * 0.5f));
 
 			//-------------------------------
 			// 位置
