@@ -9,13 +9,13 @@ namespace LansaNo.App.Action
         {
             base.StartActionEx();
             GameController.Instance.SendEvent(GameEvent.StageBoss);
-            UnityEngine.Debug.Log($"boss start maxhp : {GetComponent<EnemyProvider>().VitalityMax}");
+            Debug.Log($"boss start maxhp : {GetComponent<EnemyProvider>().VitalityMax}");
         }
 
         protected override void FinishActionEx()
         {
             base.FinishActionEx();
-            UnityEngine.Debug.Log($"boss end maxhp : {GetComponent<EnemyProvider>().VitalityMax}");
+            Debug.Log($"boss end maxhp : {GetComponent<EnemyProvider>().VitalityMax}");
         }
 
         protected override void KillBoss()

@@ -25,7 +25,7 @@ namespace LansaNo.App.Action
             var basePos = data.GeneratorPos + (Vector3)data.Offset;
             var dir = Vector3.zero;
             var sec = 0f;
-            var setTargetPos = new UnityEngine.Events.UnityAction(() =>
+            var setTargetPos = new UnityAction(() =>
             {
                 var rot = Quaternion.Euler(0f, 0f, data.Angle);
                 var range = new Vector2(Random.Range(0f, data.Size.x), Random.Range((-data.Size.y * 0.5f), (data.Size.y * 0.5f)));

@@ -35,7 +35,7 @@ namespace LansaNo.App.Action
         [SerializeField] private GeneratorCircleData _GeneratorCircleData;
         [SerializeField] private GeneratorZoneData _GeneratorZoneData;
         [SerializeField] private GeneratorRadialData _GeneratorRadialData;
-        private LansaNo.Utility.Pooler _Pooler;
+        private Pooler _Pooler;
         private GameObject _Shooteres;
 
         private void Start()
@@ -142,7 +142,7 @@ namespace LansaNo.App.Action
             switch (_GeneratorType)
             {
                 case GeneratorType.Radial:
-                    var radial = new UnityEngine.Events.UnityAction(() =>
+                    var radial = new UnityAction(() =>
                     {
                         _GeneratorRadialData.Shot(this, (dir, atk) =>
                         {

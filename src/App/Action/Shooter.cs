@@ -132,7 +132,7 @@ namespace LansaNo.App.Action
 					if (_LoopCount > 0)
 						loop--;
 
-					_StreamShot?.OnNext(UniRx.Unit.Default);
+					_StreamShot?.OnNext(Unit.Default);
 				});
 
 			//-------------------------------
@@ -191,9 +191,9 @@ namespace LansaNo.App.Action
 			_ShellScore = param.Score;
 		}
 
-		public System.IObservable<Unit> OnShot()
+		public IObservable<Unit> OnShot()
 		{
-			return _StreamShot ?? (_StreamShot = new UniRx.Subject<Unit>());
+			return _StreamShot ?? (_StreamShot = new Subject<Unit>());
 		}
 	}
 }
