@@ -21,10 +21,10 @@ namespace LansaNo.App.Action
 			{
 				_UniqueId = LeanTween.value( sprites[0].color.a, _Alpha, _Sec )
 				.setOnUpdate(
-					(System.Action<float>)((float a) => 
+					(float a) => 
 					{ 
 						sprites.ForEach( (SpriteRenderer sprite) => { sprite.SetColorA( a ); } );
-					} )
+					}
 				).setOnComplete( () => { _UniqueId = -1; } ).uniqueId;
 			}
 		}

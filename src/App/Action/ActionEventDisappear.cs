@@ -41,10 +41,10 @@ namespace LansaNo.App.Action
 			{
 				_UniqueId = LeanTween.value( sprites[0].color.a, 0.0f, _Sec )
 				.setOnUpdate(
-					(System.Action<float>)((float a) => 
+					(float a) => 
 					{ 
 						sprites.ForEach( (SpriteRenderer sprite) => { sprite.SetColorA( a ); } );
-					} )
+					}
 				)
 				.setOnComplete( () => 
 				{ 

@@ -67,7 +67,7 @@ namespace LansaNo.App.Action
                         break;
                     case GeneratorType.Circle:
                         // circle参照してぶつけるとコピー元も値がへんかんされてしまう
-                        var data = _GeneratorCircleData.Clone() as GeneratorCircleData;
+                        var data = _GeneratorCircleData.Clone();
                         if (_IsRandom)
                             data.Size += UnityEngine.Random.Range(0f, _AngleRange);
                         if(_PatternType == PatternType.Evenly)
