@@ -60,8 +60,7 @@ namespace LansaNo.App.Action
 				} ).FirstOrDefault()?.StartAction();
 
 				// 行動開始条件.
-				var _streamBossVitality = GameController.Instance.StreamBossVitality;
-				_DisposableStreamBossVitality = _streamBossVitality.Skip(1).Subscribe( rate => 
+				_DisposableStreamBossVitality = GameController.Instance.StreamBossVitality.Skip(1).Subscribe( rate => 
 				{
 					var hit = 
 						_Actiones.Where( (ActionData data) => { return data.Status == ActionData.StatusType.Idol; } )

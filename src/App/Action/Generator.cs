@@ -93,8 +93,7 @@ namespace LansaNo.App.Action
                         go.transform.position += _GeneratorRadialData.GetPos(actionGenerator.ActionValue);
                         break;
                 }
-                bool GeneratorAction = GetComponent<GeneratorAction>();
-                if (GeneratorAction)
+                if (GetComponent<GeneratorAction>())
                 {
                     actionData.Parent = transform;
                 }
