@@ -159,7 +159,7 @@ public static class MenuRuns
 		Begin();
 		var d = M.DataGacha;
 		Open("Gacha");
-		Say($"Gacha: cost = (GachaCount-1)^{d.COstN}*{d.CostA}+{d.CostC}, SaleRate {d.SaleRate}; {Texts(M.Gacha)}; {Header()}");
+		Say($"Gacha: cost = (GachaCount-1)^{d.CostN}*{d.CostA}+{d.CostC}, SaleRate {d.SaleRate}; {Texts(M.Gacha)}; {Header()}");
 		Pulled();
 		Game.TotalCoin = 3000;
 		Say("coins set to 3000");

@@ -20,8 +20,8 @@ namespace LansaNo.App
 
 		/// <summary>レア度毎の確率 (R, SR, SSR の重み)</summary>
 		public int[] Probability;
-		/// <summary>コスト = (回数 - 1) ^ COstN * CostA + CostC</summary>
-		public int COstN;
+		/// <summary>コスト = (回数 - 1) ^ CostN * CostA + CostC</summary>
+		public int CostN;
 		public int CostA;
 		public int CostC;
 		/// <summary>持っている武器が出た時に戻るコストの割合</summary>

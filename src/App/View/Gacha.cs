@@ -86,7 +86,7 @@ namespace LansaNo.App.View
                 }
                 else
                 {
-                    var num = CustomInteger.Pow(save.Game.GachaCount - 1, _DataGacha.COstN);
+                    var num = CustomInteger.Pow(save.Game.GachaCount - 1, _DataGacha.CostN);
                     cost = num * _DataGacha.CostA + _DataGacha.CostC;
                 }
 
