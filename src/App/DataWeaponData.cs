@@ -74,7 +74,7 @@ namespace LansaNo.App
 	/// <summary>
 	/// 武器リストマネージャー
 	/// </summary>
-	public class WeaponManager : LansaNo.Core.Singleton<WeaponManager>
+	public class WeaponManager : Singleton<WeaponManager>
 	{
 		[SerializeField]
 		private DataWeapon _DataWeapon = null;

@@ -54,7 +54,7 @@ namespace LansaNo.App
 
         public void StartAction()
         {
-            var prov = GetComponentInParent<global::LansaNo.App.Action.EnemyProvider>();
+            var prov = GetComponentInParent<EnemyProvider>();
             _Vitality = prov.VitalityMax * _VitalityRate;
             _Score = prov.VitalityMax * _ScoreRate;
 

@@ -86,7 +86,7 @@ namespace LansaNo.App
                 return;
             }
 
-            this._Life += UnityEngine.Time.deltaTime;
+            this._Life += Time.deltaTime;
 
             if (this._Life >= _ShellParam.Data.Life)
             {
@@ -102,7 +102,7 @@ namespace LansaNo.App
                 case ShellType.Reflection:
                 case ShellType.BothSideLaser:
                 case ShellType.FullScreen:
-                    this._IntervalHit += UnityEngine.Time.deltaTime;
+                    this._IntervalHit += Time.deltaTime;
 
                     if (this._IntervalHit >= this._ShellParam.Data.IntervalHit)
                     {
@@ -113,7 +113,7 @@ namespace LansaNo.App
             }
         }
 
-        private void OnTriggerEnter2D(UnityEngine.Collider2D collision)
+        private void OnTriggerEnter2D(Collider2D collision)
         {
             if (!this.gameObject.activeSelf)
             {
@@ -123,7 +123,7 @@ namespace LansaNo.App
             this.ApplyDamage(collision);
         }
 
-        private void OnTriggerStay2D(UnityEngine.Collider2D collision)
+        private void OnTriggerStay2D(Collider2D collision)
         {
             if (!this.gameObject.activeSelf)
             {
@@ -144,7 +144,7 @@ namespace LansaNo.App
             this.ApplyDamage(collision);
         }
 
-        private void ApplyDamage(UnityEngine.Collider2D collision)
+        private void ApplyDamage(Collider2D collision)
         {
             var receiver = collision.attachedRigidbody?.GetComponent<IDeliveryDamage>();
 

@@ -79,7 +79,7 @@ namespace LansaNo.App
 
         private void UpdateLife()
         {
-            _Life += UnityEngine.Time.deltaTime;
+            _Life += Time.deltaTime;
 
             if (_Life >= _ShellParam.Life)
             {
