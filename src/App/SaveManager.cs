@@ -125,7 +125,7 @@ namespace LansaNo.App
 			if (string.IsNullOrEmpty(Game.Guid)) { Game.Guid = Guid.NewGuid().ToString(); }
 			if (Game.WeaponList.Count == 0)
 			{
-				Game.EquipWeaponNo.Add(98);
+				Game.EquipWeaponNo.Add(TutorialWeapon.FirstWeaponNo);
 				Game.EquipWeaponNo.ToList().ForEach(no => { Game.WeaponList.Add(new WeaponData() { No = no }); });
 			}
 			if (Game.EquipWeaponNo.Count > 3)
