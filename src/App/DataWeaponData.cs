@@ -132,8 +132,7 @@ namespace LansaNo.App
 			var ratioValue = _DataWeaponBasic.DamageRatio[(int)ratio];
 			var addValue = _DataWeaponBasic.Damage;
 			var subValue = _DataWeaponBasic.DamageRatioSub[(int)ratio];
-			var damage = tmpLv * ratioValue - (tmpLv * subValue) + addValue;
-			return damage;
+			return tmpLv * ratioValue - (tmpLv * subValue) + addValue;
 		}
 
 		/// <summary>
@@ -154,8 +153,7 @@ namespace LansaNo.App
 		public CustomInteger GetNextCost(ulong lv, ulong add)
 		{
 			var tmpLv = CustomInteger.Pow((System.Numerics.BigInteger)lv, 2);
-			var cost = tmpLv * _DataWeaponBasic.CostRatio + _DataWeaponBasic.CostInitValue;
-			return cost;
+			return tmpLv * _DataWeaponBasic.CostRatio + _DataWeaponBasic.CostInitValue;
 		}
 
 		private CustomInteger GetDps(WeaponParameter param)
@@ -183,8 +181,7 @@ namespace LansaNo.App
 			}
 			var attackCount = 1.0f / sec;
 
-			CustomInteger dps = GetDamage(param.Lv, param.Weapon.DamageRatio) * (CustomInteger)num * attackCount;
-			return dps;
+			return GetDamage(param.Lv, param.Weapon.DamageRatio) * (CustomInteger)num * attackCount;
 		}
 		
 		private CustomInteger GetSpDamage(WeaponParameter param)
