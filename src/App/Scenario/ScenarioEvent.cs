@@ -72,8 +72,8 @@ namespace LansaNo.App.Scenario
 		void Start()
 		{
 			StartCoroutine(Sequence());
-			var gem = EventPrefix.Equals("Ending") ? SoundManager.Bgm.Game4 : SoundManager.Bgm.Game3;
-			SoundManager.Instance.PlayBgm(gem, 1.0f);
+			var bgm = EventPrefix.Equals("Ending") ? SoundManager.Bgm.Game4 : SoundManager.Bgm.Game3;
+			SoundManager.Instance.PlayBgm(bgm, 1.0f);
 
 			_Camera.orthographicSize *= AdUtility.ScalingAspect2();
 		}
