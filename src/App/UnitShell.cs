@@ -154,7 +154,7 @@ namespace LansaNo.App
             }
 
             var reflectionDamage = this.CreateDamageParam(this._ShellParam.Damage);
-            reflectionDamage.HitPos = collision.bounds.ClosestPoint(base.transform.position);
+            reflectionDamage.HitPos = collision.bounds.ClosestPoint(transform.position);
             var calc = receiver.OnDamage(reflectionDamage);
 
             if (this._ShellParam.Data.Type == ShellType.Normal)
