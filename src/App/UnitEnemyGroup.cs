@@ -141,7 +141,7 @@ namespace LansaNo.App
                 var data = _DivisionAction.GetActionData();
                 var action = _DivisionAction.AddComponent(go);
                 action?.SetData(data);
-                go.transform.SetParent(this.transform.parent, true);
+                go.transform.SetParent(transform.parent, true);
                 go.GetComponent<IAction>().StartAction();
                 go.GetComponent<Rigidbody2D>().simulated = true;
                 go.GetComponentInChildren<Shooter>(true)?.gameObject.SetActive(true);
@@ -153,7 +153,7 @@ namespace LansaNo.App
                 if (adjust != null)
                 {
                     adjust.StartAction();
-                    adjust.IsBack = this._IsBackward;
+                    adjust.IsBack = _IsBackward;
                 }
             });
             _ListEnemy.Clear();

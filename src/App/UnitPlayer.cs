@@ -35,7 +35,7 @@ namespace LansaNo.App
             _ActionInit = () =>
             {
                 isReqTap = true;
-                this.transform.position = initPos;
+                transform.position = initPos;
                 LeanTween.cancel(leanTweenUniqueId);
                 sprites.ForEach(s => s.SetColorA(1.0f));
                 leanTweenUniqueId = -1;
@@ -73,7 +73,7 @@ namespace LansaNo.App
                 .Where(_ => isAction || isReqTap)
                 .Subscribe(pos =>
                 {
-                    offset = pos - this.transform.position;
+                    offset = pos - transform.position;
                 });
             }
 
@@ -91,7 +91,7 @@ namespace LansaNo.App
                 nextPos.y = Mathf.Min(nextPos.y, maxPos.y);
                 nextPos.z = 0f;
 
-                this.transform.position = nextPos;
+                transform.position = nextPos;
                 offset = pos - nextPos;
             });
 
@@ -100,15 +100,15 @@ namespace LansaNo.App
                 maxPos = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, 0));
                 minPos = Camera.main.ViewportToWorldPoint(new Vector3(0, 0.088541664f, 0));
 
-                Vector3 nextPos = this.transform.position;
+                Vector3 nextPos = transform.position;
 
                 nextPos.x = Mathf.Max(nextPos.x, minPos.x);
                 nextPos.x = Mathf.Min(nextPos.x, maxPos.x);
                 nextPos.y = Mathf.Max(nextPos.y, minPos.y);
                 nextPos.y = Mathf.Min(nextPos.y, maxPos.y);
 
-                this.transform.position = nextPos;
-            })?.AddTo(this.gameObject);
+                transform.position = nextPos;
+            })?.AddTo(gameObject);
 
             streamEvent.Where(s => s == GameEvent.SpecialAttack).Subscribe(a =>
             {

@@ -28,7 +28,7 @@ public class SampleDrag : MonoBehaviour {
 		}
 		var obsDUp = GetComponent<IObservableDragEnd>(); if(obsDUp != null) {
 			obsDUp.OnDragEnd().Subscribe(pos => {
-				Debug.Log($"OnDragEnd {this.gameObject.name}");
+				Debug.Log($"OnDragEnd {gameObject.name}");
 				Observable.NextFrame().Subscribe(_ => {
 					gameObject.layer = layerDef;
 					render.sortingOrder = sorting;
@@ -37,12 +37,12 @@ public class SampleDrag : MonoBehaviour {
 		}
 		var obsDwn = GetComponent<IObservableTouchDown>(); if(obsDwn != null) {
 			obsDwn.OnTouchDown().Subscribe(pos => {
-				Debug.Log($"OnTouchDown {this.gameObject.name}");
+				Debug.Log($"OnTouchDown {gameObject.name}");
 			});
 		}
 		var obsUp = GetComponent<IObservableTouchUp>(); if(obsUp != null) {
 			obsUp.OnTouchUp().Subscribe(_ => {
-				Debug.Log($"OnTouchUp {this.gameObject.name}");
+				Debug.Log($"OnTouchUp {gameObject.name}");
 			});
 		}
 	}

@@ -86,7 +86,7 @@ namespace LansaNo.App.Tutorial
             SetBlack(true, true);
             SetCircle(true, go, 1.7f, effectType: EffectType.CustomButton);
 
-            yield return this.WaitUIEnable<Enhancement>(true);
+            yield return WaitUIEnable<Enhancement>(true);
 
             SetBlack(true);
             SetCircle(false);
@@ -117,7 +117,7 @@ namespace LansaNo.App.Tutorial
             SetBlack(true, true);
             SetBox(true, go, new Vector2(4f, 2f), EffectType.CommonButton);
 
-            yield return this.WaitUIEnable<Enhancement>(false);
+            yield return WaitUIEnable<Enhancement>(false);
 
             SetBox(false);
 
@@ -134,7 +134,7 @@ namespace LansaNo.App.Tutorial
             SetBlack(false);
             SetBox(false);
 
-            yield return this.WaitUIEnable<Result>(false);
+            yield return WaitUIEnable<Result>(false);
 
             SetBlack(true);
 
@@ -186,7 +186,7 @@ namespace LansaNo.App.Tutorial
             SetBlack(true, true);
             SetCircle(true, go, 1.7f, effectType: EffectType.CustomButton);
 
-            yield return this.WaitUIEnable<Gacha>(true);
+            yield return WaitUIEnable<Gacha>(true);
 
             SetBlack(true);
             SetCircle(false);
@@ -196,12 +196,12 @@ namespace LansaNo.App.Tutorial
             SetCircle(true, go, 4.32f, effectType: EffectType.None);
 
             yield return go.GetComponent<Button>().OnClickAsObservable().First()
-                .ToYieldInstruction().AddTo(this.gameObject);
+                .ToYieldInstruction().AddTo(gameObject);
 
             SetBlack(true);
             SetCircle(false);
 
-            yield return this.WaitUIEnable<WeaponDetails>(true);
+            yield return WaitUIEnable<WeaponDetails>(true);
             yield return new WaitForSeconds(2f);
 
             SetBlack(true);
@@ -212,7 +212,7 @@ namespace LansaNo.App.Tutorial
             SetBlack(true, true);
             SetBox(true, go, new Vector2(4f, 2f), EffectType.CommonButton);
 
-            yield return this.WaitUIEnable<WeaponDetails>(false);
+            yield return WaitUIEnable<WeaponDetails>(false);
 
             SetBox(false);
 
@@ -223,7 +223,7 @@ namespace LansaNo.App.Tutorial
             SetBlack(true, true);
             SetBox(true, go, new Vector2(4f, 2f), EffectType.CommonButton);
 
-            yield return this.WaitUIEnable<Gacha>(false);
+            yield return WaitUIEnable<Gacha>(false);
 
             SetBox(false);
             yield return new WaitForSeconds(0.3f);
@@ -233,7 +233,7 @@ namespace LansaNo.App.Tutorial
             SetBlack(true, true);
             SetCircle(true, go, 1.7f, effectType: EffectType.CustomButton);
 
-            yield return this.WaitUIEnable<Enhancement>(true);
+            yield return WaitUIEnable<Enhancement>(true);
             SetBlack(true);
             SetCircle(false);
             yield return new WaitForSeconds(0.6f);
@@ -242,7 +242,7 @@ namespace LansaNo.App.Tutorial
 
             SetBlack(true, true);
             SetCircle(true, go, 0.9f, effectType: EffectType.CustomButton, effectScale: new Vector2(0.44f, 0.44f));
-            yield return this.WaitUIEnable<Equipment>(true);
+            yield return WaitUIEnable<Equipment>(true);
 
             SetBlack(true);
             SetCircle(false);
@@ -253,7 +253,7 @@ namespace LansaNo.App.Tutorial
             SetBox(true, go, new Vector2(3.2f, 3.8f), EffectType.LightB);
 
             yield return go.GetComponent<Button>()?.OnClickAsObservable().First()
-                .ToYieldInstruction().AddTo(this.gameObject);
+                .ToYieldInstruction().AddTo(gameObject);
 
             SetBlack(true);
             yield return new WaitForSeconds(0.3f);
@@ -275,10 +275,10 @@ namespace LansaNo.App.Tutorial
             _BoxMask.transform.localScale *= 0.34f;
 
             yield return go.GetComponent<Button>()?.OnClickAsObservable().First()
-                .ToYieldInstruction().AddTo(this.gameObject);
+                .ToYieldInstruction().AddTo(gameObject);
 
             SetBlack(true);
-            yield return this.WaitUIEnable<WeaponDetails>(true);
+            yield return WaitUIEnable<WeaponDetails>(true);
             yield return new WaitForSeconds(0.3f);
 
             go = GameObject.FindWithTag("Tutorial/WeaponDetail/Equipment");
@@ -286,7 +286,7 @@ namespace LansaNo.App.Tutorial
             SetBlack(true, true);
             SetBox(true, go, new Vector2(4f, 2f), EffectType.CommonButton);
 
-            yield return this.WaitUIEnable<WeaponDetails>(false);
+            yield return WaitUIEnable<WeaponDetails>(false);
 
             SetBox(false);
             SetBlack(true);
@@ -298,7 +298,7 @@ namespace LansaNo.App.Tutorial
             SetBlack(true, true);
             SetBox(true, go, new Vector2(4f, 2f), EffectType.CommonButton);
 
-            yield return this.WaitUIEnable<Equipment>(false);
+            yield return WaitUIEnable<Equipment>(false);
 
             SetBox(false);
             yield return new WaitForSeconds(0.3f);
@@ -308,7 +308,7 @@ namespace LansaNo.App.Tutorial
             SetBlack(true, true);
             SetBox(true, go, new Vector2(4f, 2f), EffectType.CommonButton);
 
-            yield return this.WaitUIEnable<Enhancement>(false);
+            yield return WaitUIEnable<Enhancement>(false);
 
             SetBox(false);
             yield return new WaitForSeconds(0.3f);
@@ -324,7 +324,7 @@ namespace LansaNo.App.Tutorial
             SetBlack(false);
             SetBox(false);
 
-            yield return this.WaitUIEnable<Result>(false);
+            yield return WaitUIEnable<Result>(false);
 
             SetBlack(true);
             game.SendEvent(GameEvent.WaitTap);
@@ -349,7 +349,7 @@ namespace LansaNo.App.Tutorial
 
             IsTutorial = true;
 
-            yield return this.WaitUIEnable<Result>(false);
+            yield return WaitUIEnable<Result>(false);
 
             SetBlack(true);
 
