@@ -10,42 +10,42 @@ namespace LansaNo.App.Tutorial
 
 		void IPointerDownHandler.OnPointerDown(PointerEventData eventData)
 		{
-			ExecuteEvents.Execute<IPointerDownHandler>(TargetButton.gameObject, null, (_IPointerDownHandler, ev) => _IPointerDownHandler.OnPointerDown(eventData));
+			ExecuteEvents.Execute<IPointerDownHandler>(TargetButton.gameObject, null, (handler, ev) => handler.OnPointerDown(eventData));
 		}
 
 		void IPointerUpHandler.OnPointerUp(PointerEventData eventData)
 		{
-			ExecuteEvents.Execute<IPointerUpHandler>(TargetButton.gameObject, null, (_IPointerUpHandler, ev) => _IPointerUpHandler.OnPointerUp(eventData));
+			ExecuteEvents.Execute<IPointerUpHandler>(TargetButton.gameObject, null, (handler, ev) => handler.OnPointerUp(eventData));
 		}
 
 		void IPointerClickHandler.OnPointerClick(PointerEventData eventData)
 		{
-			ExecuteEvents.Execute<IPointerClickHandler>(TargetButton.gameObject, null, (_IPointerClickHandler, ev) => _IPointerClickHandler.OnPointerClick(eventData));
+			ExecuteEvents.Execute<IPointerClickHandler>(TargetButton.gameObject, null, (handler, ev) => handler.OnPointerClick(eventData));
 		}
 
 		void IPointerEnterHandler.OnPointerEnter(PointerEventData eventData)
 		{
-			ExecuteEvents.Execute<IPointerEnterHandler>(TargetButton.gameObject, null, (_IPointerEnterHandler, ev) => _IPointerEnterHandler.OnPointerEnter(eventData));
+			ExecuteEvents.Execute<IPointerEnterHandler>(TargetButton.gameObject, null, (handler, ev) => handler.OnPointerEnter(eventData));
 		}
 
 		void IPointerExitHandler.OnPointerExit(PointerEventData eventData)
 		{
-			ExecuteEvents.Execute<IPointerExitHandler>(TargetButton.gameObject, null, (_IPointerExitHandler, ev) => _IPointerExitHandler.OnPointerExit(eventData));
+			ExecuteEvents.Execute<IPointerExitHandler>(TargetButton.gameObject, null, (handler, ev) => handler.OnPointerExit(eventData));
 		}
 
 		void ISelectHandler.OnSelect(BaseEventData eventData)
 		{
-			ExecuteEvents.Execute<ISelectHandler>(TargetButton.gameObject, null, (_ISelectHandler, ev) => _ISelectHandler.OnSelect(eventData));
+			ExecuteEvents.Execute<ISelectHandler>(TargetButton.gameObject, null, (handler, ev) => handler.OnSelect(eventData));
 		}
 
 		void IDeselectHandler.OnDeselect(BaseEventData eventData)
 		{
-			ExecuteEvents.Execute<IDeselectHandler>(TargetButton.gameObject, null, (_IDeselectHandler, ev) => _IDeselectHandler.OnDeselect(eventData));
+			ExecuteEvents.Execute<IDeselectHandler>(TargetButton.gameObject, null, (handler, ev) => handler.OnDeselect(eventData));
 		}
 
 		void ISubmitHandler.OnSubmit(BaseEventData eventData)
 		{
-			ExecuteEvents.Execute<ISubmitHandler>(TargetButton.gameObject, null, (_ISubmitHandler, ev) => _ISubmitHandler.OnSubmit(eventData));
+			ExecuteEvents.Execute<ISubmitHandler>(TargetButton.gameObject, null, (handler, ev) => handler.OnSubmit(eventData));
 		}
 	}
 }
