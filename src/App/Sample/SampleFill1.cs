@@ -15,7 +15,7 @@ public class SampleFill1 : UIBase {
 	private void Start() {
 		bool isShowAdBanner = false;
 		if(_BtnAdBanner != null) {
-			_BtnAdBanner.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(.1f)).Subscribe(_ => {
+			_BtnAdBanner.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(Utility.Utility.ClickInterval)).Subscribe(_ => {
 				isShowAdBanner = !isShowAdBanner;
 				if(isShowAdBanner) {
 					AdBanner.Show();
@@ -27,7 +27,7 @@ public class SampleFill1 : UIBase {
 
 		bool isShowAdRectangle = false;
 		if(_BtnAdRectangle != null) {
-			_BtnAdRectangle.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(.1f)).Subscribe(_ => {
+			_BtnAdRectangle.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(Utility.Utility.ClickInterval)).Subscribe(_ => {
 				isShowAdRectangle = !isShowAdRectangle;
 				if(isShowAdRectangle) {
 					AdRectangle.Show();
@@ -38,7 +38,7 @@ public class SampleFill1 : UIBase {
 		}
 
 		if(_BtnAdPopup != null) {
-			_BtnAdPopup.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(.1f)).Subscribe(_ => {
+			_BtnAdPopup.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(Utility.Utility.ClickInterval)).Subscribe(_ => {
 				UIManager.Instance.Show("SamplePopupAd")
 					.SetClose(() => {
 						AdRectanglePopup.Hide();

@@ -14,13 +14,13 @@ public class SampleFill2 : UIBase {
 	private void Start() {
 		var objBtnAlert = _UI.FindEx("ButtonAlert"); if(objBtnAlert != null) {
 		var btnAlert = objBtnAlert.GetButton(); if(btnAlert != null) {
-			btnAlert.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(.1f)).Subscribe(_ => {
+			btnAlert.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(Utility.Utility.ClickInterval)).Subscribe(_ => {
 				Plugins.ShowAlert("test", "あああああああああ", "cancel", "decide", this.gameObject.name, "CallbackAlert");
 			});
 		}}
 		var objBtnReview = _UI.FindEx("ButtonReview"); if(objBtnReview != null) {
 		var btnReview = objBtnReview.GetButton(); if(btnReview != null) {
-			btnReview.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(.1f)).Subscribe(_ => {
+			btnReview.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(Utility.Utility.ClickInterval)).Subscribe(_ => {
 				Plugins.ShowReviewPage("YOUR_APP_STORE_ID");
 			});
 		}}

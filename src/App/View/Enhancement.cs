@@ -68,7 +68,7 @@ namespace LansaNo.App.View
             if (_BtnStrongest != null)
             {
                 _BtnStrongest.OnClickAsObservable()
-                    .ThrottleFirst(TimeSpan.FromSeconds(0.1f))
+                    .ThrottleFirst(TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
                     .Subscribe(_ => Strongest(weaponList));
             }
         }

@@ -94,7 +94,7 @@ namespace LansaNo.App.View
             });
             updateCost();
 
-            _BtnGacha.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(0.1f))
+            _BtnGacha.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
                 .Where(_ => IsShow)
             .Where(_ => !isAnim)
             .Where(_ => ticket > 0 || game.TotalCoin >= cost)
@@ -209,7 +209,7 @@ namespace LansaNo.App.View
                 RefreshButton();
             });
 
-            _BtnGoodsList.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(0.1f))
+            _BtnGoodsList.OnClickAsObservable().ThrottleFirst(System.TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
             .Subscribe(_ => 
             {
                 var comment = TextData.Get("Text_Gacha_Goods_Comment");

@@ -31,7 +31,7 @@ namespace LansaNo.App.View
 			var isVideoLoaded = false;
 			_Present.GetComponent<Button>()
 				?.OnClickAsObservable()
-				?.ThrottleFirst(TimeSpan.FromSeconds(0.1f))
+				?.ThrottleFirst(TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
 				?.Subscribe(_ =>
 				{
 					UIManager.Instance.Show("CommonPopup", new PopupParam()

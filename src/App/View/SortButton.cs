@@ -31,7 +31,7 @@ namespace LansaNo.App.View
 			var btn = gameObject.GetComponent<Button>();
 			if (btn != null)
 			{
-				btn.OnClickAsObservable().ThrottleFirst(TimeSpan.FromSeconds(0.1f))
+				btn.OnClickAsObservable().ThrottleFirst(TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
 					.Subscribe(_ =>
 						{
 							select.OnSort(_SortType);

@@ -45,7 +45,7 @@ namespace LansaNo.App.View
 				return;
 			}
 			
-			g.OnClickAsObservable().ThrottleFirst(TimeSpan.FromSeconds(0.1f))
+			g.OnClickAsObservable().ThrottleFirst(TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
 				.Where(_ => !isAct)
 				.Subscribe(_ =>
 					{

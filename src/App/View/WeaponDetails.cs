@@ -64,14 +64,14 @@ namespace LansaNo.App.View
 		private void Start()
 		{
 			// 装備する
-			_BtnEquipment.OnClickAsObservable().ThrottleFirst(TimeSpan.FromSeconds(0.1f)).Where(_ => _ShowType == ShowType.Equipment)
+			_BtnEquipment.OnClickAsObservable().ThrottleFirst(TimeSpan.FromSeconds(Utility.Utility.ClickInterval)).Where(_ => _ShowType == ShowType.Equipment)
 				.Subscribe(_ =>
 					{
 						OnDecide();
 					});
 			
 			// 動画視聴で所持武器の最大レベルまで強化する
-			_BtnEnhancement.OnClickAsObservable().ThrottleFirst(TimeSpan.FromSeconds(0.1f)).Where(_ => _ShowType == ShowType.Equipment || _ShowType == ShowType.Detail)
+			_BtnEnhancement.OnClickAsObservable().ThrottleFirst(TimeSpan.FromSeconds(Utility.Utility.ClickInterval)).Where(_ => _ShowType == ShowType.Equipment || _ShowType == ShowType.Detail)
 				.Subscribe(_ =>
 					{
 						var save = SaveManager.Instance;

@@ -52,7 +52,7 @@ namespace LansaNo.App.View
             if (button != null)
             {
                 button.OnClickAsObservable()
-                    .ThrottleFirst(System.TimeSpan.FromSeconds(0.1d))
+                    .ThrottleFirst(System.TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
                     .Subscribe(_ =>
                     {
                         var view = GetComponentInParent<IWeaponSelect>();

@@ -89,7 +89,7 @@ namespace LansaNo.Core.UI
 			//MEMO : 閉じる処理（ボタン）
 			_UI.FindObject("ButtonClose")?.GetComponent<Button>()
 				?.OnClickAsObservable()
-				.ThrottleFirst(TimeSpan.FromSeconds(0.1f))
+				.ThrottleFirst(TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
 				.Where(_ => IsShow)
 				.Where(_ => !_IsTransition)
 				.Subscribe(_ => OnClose());
@@ -97,7 +97,7 @@ namespace LansaNo.Core.UI
 			//MEMO : 閉じる処理（Xボタン）
 			_UI.FindObject("ButtonXClose")?.GetComponent<Button>()
 				?.OnClickAsObservable()
-				.ThrottleFirst(TimeSpan.FromSeconds(0.1f))
+				.ThrottleFirst(TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
 				.Where(_ => IsShow)
 				.Where(_ => !_IsTransition)
 				.Subscribe(_ => OnClose());
@@ -105,7 +105,7 @@ namespace LansaNo.Core.UI
 			//MEMO : 決定ボタン時処理（ボタン）
 			_UI.FindObject("ButtonDecide")?.GetComponent<Button>()
 				?.OnClickAsObservable()
-				.ThrottleFirst(TimeSpan.FromSeconds(0.1f))
+				.ThrottleFirst(TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
 				.Where(_ => IsShow)
 				.Where(_ => !_IsTransition)
 				.Subscribe(_ => OnDecide());
@@ -113,7 +113,7 @@ namespace LansaNo.Core.UI
 			//MEMO : キャンセルボタン時処理（ボタン）
 			_UI.FindObject("ButtonCancel")?.GetComponent<Button>()
 				?.OnClickAsObservable()
-				.ThrottleFirst(TimeSpan.FromSeconds(0.1f))
+				.ThrottleFirst(TimeSpan.FromSeconds(Utility.Utility.ClickInterval))
 				.Where(_ => IsShow)
 				.Where(_ => !_IsTransition)
 				.Subscribe(_ => OnCancel());
