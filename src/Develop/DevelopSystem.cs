@@ -204,7 +204,7 @@ namespace LansaNo.Develop
                 return;
             }
 
-            GUIUtility.ScaleAroundPivot(new Vector2(Screen.width / 1080f, Screen.height / 1920f), Vector2.zero);
+            GUIUtility.ScaleAroundPivot(new Vector2(Screen.width / Utility.Resolution.ScreenW, Screen.height / Utility.Resolution.ScreenH), Vector2.zero);
 
             var guiStyleState = new GUIStyleState();
             var guiStyle = new GUIStyle();
